@@ -1,0 +1,39 @@
+namespace Nortaren
+{
+    /// <summary>
+    /// Progress for one level: how many times it was started, and its best time in ms, where 0
+    /// means never won.
+    /// </summary>
+    public class Game
+    {
+        public int plays;
+        public int recordTime;
+
+        public Game()
+        {
+            plays = 0;
+            recordTime = 0;
+        }
+
+        public Game(int number)
+        {
+            plays = number;
+            recordTime = 0;
+        }
+
+        public void AddOnePlay()
+        {
+            plays += 1;
+        }
+        /// <summary>
+        /// Keeps the lowest non-zero time, so the first win is always recorded.
+        /// </summary>
+        public void Won(int time)
+        {
+            if (recordTime == 0 || recordTime > time)
+            {
+                recordTime = time;
+            }
+        }
+    }
+}
