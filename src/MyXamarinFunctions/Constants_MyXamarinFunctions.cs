@@ -19,6 +19,7 @@ namespace MyXamarinFunctions
 
         public const string RATE_ANDROID_STORE_ID = "package_name";
         public const string RATE_IOS_STORE_ID = "app_id";
+        public const string SUMBA_ANDROID_STORE_ID = "sumba_package_name";
         public const int MIN_GAMES_WON_FOR_RATE = 4;
         public const int GAMES_WON_FOR_RATE_REMINDER = 4;
 

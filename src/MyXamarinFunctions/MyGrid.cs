@@ -48,42 +48,42 @@ namespace MyXamarinFunctions
         {
             // Snaps back to the origin first, so the slide always starts from the normal position
             // even if an earlier animation left it offset.
-            await TranslateTo(0, 0, 0);
-            await TranslateTo(Application.Current.MainPage.Width, 0, 200, Easing.Linear);
+            await this.TranslateTo(0, 0, 0);
+            await this.TranslateTo(Application.Current.MainPage.Width, 0, 200, Easing.Linear);
         }
         public async void ShowFromLeft() //View slide in screen from the left
         {
-            await TranslateTo(-Application.Current.MainPage.Width, 0, 0);
-            await TranslateTo(0, 0, 200, Easing.Linear);
+            await this.TranslateTo(-Application.Current.MainPage.Width, 0, 0);
+            await this.TranslateTo(0, 0, 200, Easing.Linear);
         }
         public async void ShowFromRight() //View slide in screen from the right
         {
-            await TranslateTo(Application.Current.MainPage.Width, 0, 0);
-            await TranslateTo(0, 0, 200, Easing.Linear);
+            await this.TranslateTo(Application.Current.MainPage.Width, 0, 0);
+            await this.TranslateTo(0, 0, 200, Easing.Linear);
         }
         public async void ShowFromTop() //View slide in screen from the top
         {
             // The vertical offset uses the page width, not its height, so on a tall screen the
             // view may start partly on screen.
-            await TranslateTo(0, -Application.Current.MainPage.Width, 0);
-            await TranslateTo(0, 0, 200, Easing.Linear);
+            await this.TranslateTo(0, -Application.Current.MainPage.Width, 0);
+            await this.TranslateTo(0, 0, 200, Easing.Linear);
         }
         public async void ShowFromBottom() //View slide in screen from the bottom
         {
-            await TranslateTo(0, Application.Current.MainPage.Width, 0);
-            await TranslateTo(0, 0, 200, Easing.Linear);
+            await this.TranslateTo(0, Application.Current.MainPage.Width, 0);
+            await this.TranslateTo(0, 0, 200, Easing.Linear);
         }
         public async void BounceFromUp() //View slide in screen with bounce from the top
         {
             // Starts half a page height above, then falls into place over 800 ms with a bounce.
-            await TranslateTo(0, -Application.Current.MainPage.Height / 2, 0);
-            await TranslateTo(0, 0, 800, Easing.BounceOut);
+            await this.TranslateTo(0, -Application.Current.MainPage.Height / 2, 0);
+            await this.TranslateTo(0, 0, 800, Easing.BounceOut);
         }
         public async void Fade() //View fade effect
         {
             // Fades out over 800 ms, then restores full opacity at once, so the view ends visible.
-            await FadeTo(0, 800);
-            await FadeTo(1, 0);
+            await this.FadeTo(0, 800);
+            await this.FadeTo(1, 0);
         }
         public async void Shake() //View shake effect
         {
@@ -91,12 +91,12 @@ namespace MyXamarinFunctions
 
             // Swings of decreasing size, 15, 10 and 5, every 50 ms: six steps, about 300 ms in
             // all.
-            await TranslateTo(-15, 0, timeout);
-            await TranslateTo(15, 0, timeout);
-            await TranslateTo(-10, 0, timeout);
-            await TranslateTo(10, 0, timeout);
-            await TranslateTo(-5, 0, timeout);
-            await TranslateTo(5, 0, timeout);
+            await this.TranslateTo(-15, 0, timeout);
+            await this.TranslateTo(15, 0, timeout);
+            await this.TranslateTo(-10, 0, timeout);
+            await this.TranslateTo(10, 0, timeout);
+            await this.TranslateTo(-5, 0, timeout);
+            await this.TranslateTo(5, 0, timeout);
 
             // Clears any offset left after the last swing.
             TranslationX = 0;

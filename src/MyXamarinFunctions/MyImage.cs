@@ -67,7 +67,7 @@ namespace MyXamarinFunctions
                     // the next round so it always turns the same way.
                     if (Rotation >= 360) { Rotation = 0; }
 
-                    await RotateTo(j * 60, 500, Easing.Linear);
+                    await this.RotateTo(j * 60, 500, Easing.Linear);
                 }
 
             }
@@ -83,7 +83,7 @@ namespace MyXamarinFunctions
                 // start again at 0.6.
                 for (int j = 1; j <= 10; j++)
                 {
-                    await ScaleTo(j * 0.1 + 0.5, 140, Easing.Linear);
+                    await this.ScaleTo(j * 0.1 + 0.5, 140, Easing.Linear);
 
                     if (j == 10)
                     {
@@ -106,8 +106,8 @@ namespace MyXamarinFunctions
         {
             while (IsVisible)
             {
-                await TranslateTo(0, size, duration);
-                await TranslateTo(0, -size, duration);
+                await this.TranslateTo(0, size, duration);
+                await this.TranslateTo(0, -size, duration);
             }
         }
         static void UpdateColor(BindableObject bindable, object oldColor, object newColor)

@@ -17,21 +17,21 @@ namespace Nortaren
             propertyName: "ButtonBlockHorizontalCommand", 
             returnType: typeof(ICommand),
             declaringType: typeof(BoardView),
-            defaultBindingMode: BindingMode.OneWayToSource); 
+            defaultBindingMode: BindingMode.OneWay); 
         
         public static readonly BindableProperty 
             ButtonBlockVerticalCommandProperty = BindableProperty.Create(
             propertyName: "ButtonBlockVerticalCommand", 
             returnType: typeof(ICommand),
             declaringType: typeof(BoardView),
-            defaultBindingMode: BindingMode.OneWayToSource);
+            defaultBindingMode: BindingMode.OneWay);
         
         public static readonly BindableProperty 
             SwipeCellCommandProperty = BindableProperty.Create(
             propertyName: "SwipeCellCommand", 
             returnType: typeof(ICommand),
             declaringType: typeof(BoardView),
-            defaultBindingMode: BindingMode.OneWayToSource);
+            defaultBindingMode: BindingMode.OneWay);
         
         public static readonly BindableProperty 
             Color1Property = BindableProperty.Create(
@@ -39,7 +39,7 @@ namespace Nortaren
             returnType: typeof(Color), 
             declaringType: typeof(BoardView),
             defaultValue: Color.White,
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
 
@@ -49,7 +49,7 @@ namespace Nortaren
             returnType: typeof(Color), 
             declaringType: typeof(BoardView),
             defaultValue: Color.White,
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
 
@@ -59,7 +59,7 @@ namespace Nortaren
             returnType: typeof(Color), 
             declaringType: typeof(BoardView),
             defaultValue: Color.White,
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
         
@@ -69,7 +69,7 @@ namespace Nortaren
             returnType: typeof(Color), 
             declaringType: typeof(BoardView),
             defaultValue: Color.White,
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
         
@@ -79,7 +79,7 @@ namespace Nortaren
             returnType: typeof(Color), 
             declaringType: typeof(BoardView),
             defaultValue: Color.White,
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
 
@@ -89,7 +89,7 @@ namespace Nortaren
             returnType: typeof(Board), 
             declaringType: typeof(BoardView),
             defaultValue: new Board(),
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
 
@@ -99,7 +99,7 @@ namespace Nortaren
             returnType: typeof(bool), 
             declaringType: typeof(BoardView),
             defaultValue: false,
-            defaultBindingMode: BindingMode.OneWayToSource,
+            defaultBindingMode: BindingMode.OneWay,
             validateValue: (_, value) => value != null,
             propertyChanged: InvalidateSurfaceOnChange);
         
@@ -109,43 +109,43 @@ namespace Nortaren
             EnableTouchEvents = true;
 
             SetBinding(
-                property: ActiveBoardProperty, 
+                targetProperty: ActiveBoardProperty, 
                 binding: new Binding(path: "ActiveBoard"));
             
             SetBinding(
-                property: ButtonBlockHorizontalCommandProperty,
+                targetProperty: ButtonBlockHorizontalCommandProperty,
                 binding: new Binding("ButtonBlockHorizontalCommand"));
             
             SetBinding(
-                property: ButtonBlockVerticalCommandProperty,
+                targetProperty: ButtonBlockVerticalCommandProperty,
                 binding: new Binding("ButtonBlockVerticalCommand"));
             
             SetBinding(
-                property: Color1Property,
+                targetProperty: Color1Property,
                 binding: new Binding(path: "ColorSource1"));
 
             SetBinding(
-                property: Color2Property,
+                targetProperty: Color2Property,
                 binding: new Binding(path: "ColorSource2"));
 
             SetBinding(
-                property: Color3Property,
+                targetProperty: Color3Property,
                 binding: new Binding(path: "ColorSource3"));
             
             SetBinding(
-                property: Color4Property,
+                targetProperty: Color4Property,
                 binding: new Binding(path: "ColorSource4"));
             
             SetBinding(
-                property: Color5Property,
+                targetProperty: Color5Property,
                 binding: new Binding(path: "ColorSource5"));
 
             SetBinding(
-                property: RefreshViewProperty,
+                targetProperty: RefreshViewProperty,
                 binding: new Binding(path: "RefreshView"));
 
             SetBinding(
-                property: SwipeCellCommandProperty,
+                targetProperty: SwipeCellCommandProperty,
                 binding: new Binding(path: "SwipeCellCommand"));
 			
             
@@ -494,7 +494,7 @@ namespace Nortaren
                 {
                     for (int j = 0; j < boardSize; j++)
                     {
-                        if (GetPositionButtonBlockHorizontal(i, j).Contains(point: e.Location))
+                        if (GetPositionButtonBlockHorizontal(i, j).Contains(e.Location))
                         {
                             pressedBlock = new Block(i, j, true);
                             return;
@@ -506,7 +506,7 @@ namespace Nortaren
                 {
                     for (int j = 0; j < boardSize - 1; j++)
                     {
-                        if (GetPositionButtonBlockVertical(i, j).Contains(point: e.Location))
+                        if (GetPositionButtonBlockVertical(i, j).Contains(e.Location))
                         {
                             pressedBlock = new Block(i, j, false);
                             return;
@@ -526,7 +526,7 @@ namespace Nortaren
                 {
                     for (int j = 0; j < boardSize; j++)
                     {
-                        if (GetPositionButtonBlockHorizontal(i, j).Contains(point: e.Location))
+                        if (GetPositionButtonBlockHorizontal(i, j).Contains(e.Location))
                         {
                             pressedBlock = new Block(i, j, true);
                             ButtonBlockHorizontalCommand.Execute(
@@ -540,7 +540,7 @@ namespace Nortaren
                 {
                     for (int j = 0; j < boardSize - 1; j++)
                     {
-                        if (GetPositionButtonBlockVertical(i, j).Contains(point: e.Location))
+                        if (GetPositionButtonBlockVertical(i, j).Contains(e.Location))
                         {
                             pressedBlock = new Block(i, j, false);
                             ButtonBlockVerticalCommand.Execute(
@@ -573,7 +573,7 @@ namespace Nortaren
                     {
                         if (pressedBlock.horizontal)
                         {
-                            if (GetPositionButtonBlockHorizontal(pressedBlock.i, pressedBlock.j).Contains(point: e.Location))
+                            if (GetPositionButtonBlockHorizontal(pressedBlock.i, pressedBlock.j).Contains(e.Location))
                             {
                                 ButtonBlockHorizontalCommand.Execute(
                                     new string[]
@@ -584,7 +584,7 @@ namespace Nortaren
                         if (!pressedBlock.horizontal)
                         {
                             if (GetPositionButtonBlockVertical(pressedBlock.i, pressedBlock.j)
-                                .Contains(point: e.Location))
+                                .Contains(e.Location))
                             {
                                 ButtonBlockVerticalCommand.Execute(
                                     new string[]

@@ -153,75 +153,75 @@ namespace Nortaren
         private void InitPanelGame()
         {
             buttonCancel = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "cancel", ColorSource: colorIconsReleased,
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonCancelCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "ButtonCancelVisible",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "cancel", contentColor: colorIconsReleased,
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonCancelCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "ButtonCancelVisible",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonRedo = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "redo",  ColorSource: colorIconsReleased,
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonRedoCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "ButtonRedoVisible",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "redo",  contentColor: colorIconsReleased,
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonRedoCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "ButtonRedoVisible",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonGoal = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "goal",  ColorSource: colorIconsReleased,
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonGoalCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 15, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "goal",  contentColor: colorIconsReleased,
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonGoalCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 15, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonHint = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "hint",  ColorSource: colorIconsReleased,
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonHintCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "ButtonHintVisible",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 15, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: false, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "hint",  contentColor: colorIconsReleased,
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonHintCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "ButtonHintVisible",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 15, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: false, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonParameters = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "parameters",  ColorSource: colorIconsReleased,
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonParametersCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "parameters",  contentColor: colorIconsReleased,
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonParametersCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonPause = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "pause",  ColorSource: colorIconsReleased,
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonPauseCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "pause",  contentColor: colorIconsReleased,
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonPauseCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             // Starts hidden, and the binding on the next line takes over visibility from
             // "PanelLowBarVisible".
-            frameLowBar = new MyXamarinFunctions.MyFrame(ColorSource: "ColorSource4", IsVisible: false, IsVisibleSource: "");
+            frameLowBar = new MyXamarinFunctions.MyFrame(backgroundColor: "ColorSource4", roundedCorners: false, visible: "");
             frameLowBar.SetBinding(IsVisibleProperty, new Binding(path: "PanelLowBarVisible", mode: BindingMode.Default));
 
-            frameTopBar = new MyXamarinFunctions.MyFrame(ColorSource: "ColorSource4", IsVisible: false, IsVisibleSource: "");
+            frameTopBar = new MyXamarinFunctions.MyFrame(backgroundColor: "ColorSource4", roundedCorners: false, visible: "");
 
             // The first two rows size to their content, and the star values given to Auto rows are
             // ignored. The remaining height is split 1:10:1, so the targets row gets 10/12 of it.
-            gridBottomGame = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            gridBottomGame = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 RowDefinitions = new RowDefinitionCollection
                 {
@@ -233,33 +233,33 @@ namespace Nortaren
                 }
             };
 
-            imageThumb = new MyXamarinFunctions.MyImage(NameSource: "thumb_left", ColorNameSource: "ColorSource5", IsVisibleSource: "ImageThumbVisible");
+            imageThumb = new MyXamarinFunctions.MyImage(imageSource: "thumb_left", tintColor: "ColorSource5", visible: "ImageThumbVisible");
 
-            textDifficultyGame = new MyXamarinFunctions.MyText(TextSource: "TextDifficultySource", ColorSource: "ColorSource2", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 4);
+            textDifficultyGame = new MyXamarinFunctions.MyText(textSource: "TextDifficultySource", textColor: "ColorSource2", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 4);
 
-            textRemainingHints = new MyXamarinFunctions.MyText(TextSource: "TextRemainingHintsSource", ColorSource: "ColorSource5", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "TextRemainingHintsVisible", Bold: false, FontSize: 3)
+            textRemainingHints = new MyXamarinFunctions.MyText(textSource: "TextRemainingHintsSource", textColor: "ColorSource5", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "TextRemainingHintsVisible", wrap: false, textSize: 3)
             {
                 HorizontalTextAlignment = TextAlignment.End,
                 VerticalTextAlignment = TextAlignment.Start
             };
 
-            textRemainingTargets = new MyXamarinFunctions.MyText(TextSource: "TextRemainingTargetsSource", ColorSource: "ColorSource5", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: false, FontSize: 3)
+            textRemainingTargets = new MyXamarinFunctions.MyText(textSource: "TextRemainingTargetsSource", textColor: "ColorSource5", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: false, textSize: 3)
             {
                 HorizontalTextAlignment = TextAlignment.End,
                 VerticalTextAlignment = TextAlignment.Start
             };
 
-            textTimer = new MyXamarinFunctions.MyText(TextSource: "TextTimerSource", ColorSource: "ColorSource2", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textTimer = new MyXamarinFunctions.MyText(textSource: "TextTimerSource", textColor: "ColorSource2", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
-            textTimerMalus = new MyXamarinFunctions.MyText(TextSource: "TextTimerMalusSource", ColorSource: "ColorSource5", IsVisible: false, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textTimerMalus = new MyXamarinFunctions.MyText(textSource: "TextTimerMalusSource", textColor: "ColorSource5", centered: false, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
-            textTutorial = new MyXamarinFunctions.MyText(TextSource: "TextTutorialSource", ColorSource: "ColorSource1", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textTutorial = new MyXamarinFunctions.MyText(textSource: "TextTutorialSource", textColor: "ColorSource1", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
             panelBoard = new BoardView();
 
@@ -270,7 +270,7 @@ namespace Nortaren
 
             // The 4/92/4 columns leave a 4 % margin on each side of the tutorial text, which sits
             // in the middle column.
-            panelTutorial = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            panelTutorial = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {
                         new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) },
@@ -344,94 +344,94 @@ namespace Nortaren
         /// </summary>
         private void InitPanelLevels()
         {
-            panelLevels = new MyXamarinFunctions.MyDialog(ColorSource: "ColorSource3", ColorsBarSource: "ColorSource1",
-                TextTitleSource: "TextLevelsSource", ColorTitleSource: "ColorSource1", BarHeight: 12, ContentHeight: 88, BackgroundHeight: 100,
-                IsVisibleSource: "PanelLevelsVisible", IsVisible: false, BorderWidth: 4);
+            panelLevels = new MyXamarinFunctions.MyDialog(titleBarColor: "ColorSource3", backgroundColor: "ColorSource1",
+                textTitleSource: "TextLevelsSource", textColor: "ColorSource1", titleHeight: 12, contentHeight: 88, contentWidth: 100,
+                visible: "PanelLevelsVisible", roundCorners: false, textSize: 4);
 
             buttonBackLevels = new MyXamarinFunctions.MyFlexButton(
-                NameSource: "back",  ColorSource: "ColorSource1",
-                TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                CommandSource: "ButtonBackCommand", ColorPressedSource: "",
-                IsVisible: true, IsVisibleSource: "",
-                IsImageHighLighted: true, ColorBackgroundSource: "",
-                ColorNameSource: "ColorSource5", PaddingWidth: 2, PaddingHeight: 25,
-                CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                imageSource: "back",  contentColor: "ColorSource1",
+                textSource: "", centered: true, fontFamily: "",
+                buttonCommand: "ButtonBackCommand", backgroundColor: "",
+                roundedCorners: true, visible: "",
+                pressedScale: true, pressedBackgroundColor: "",
+                pressedContentColor: "ColorSource5", marginTop: 2, marginLeft: 25,
+                imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             // Column 2 and row 1 of the dialog are where the back button sits in the levels, rate
             // and shop dialogs.
             panelLevels.Children.Add(buttonBackLevels, 2, 3, 1, 2);
 
             buttonDifficulty1 = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "4x4", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty1Command", ColorPressedSource: "ColorButtonDifficulty1Source",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "4x4", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty1Command", backgroundColor: "ColorButtonDifficulty1Source",
+                    roundedCorners: false, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonDifficulty2 = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "5x5", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty2Command", ColorPressedSource: "ColorButtonDifficulty2Source",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "5x5", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty2Command", backgroundColor: "ColorButtonDifficulty2Source",
+                    roundedCorners: false, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonDifficulty3 = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "6x6", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty3Command", ColorPressedSource: "ColorButtonDifficulty3Source",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "6x6", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty3Command", backgroundColor: "ColorButtonDifficulty3Source",
+                    roundedCorners: false, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonDifficulty4 = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "7x7", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty4Command", ColorPressedSource: "ColorButtonDifficulty4Source",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "7x7", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty4Command", backgroundColor: "ColorButtonDifficulty4Source",
+                    roundedCorners: false, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonDifficulty5 = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "8x8", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty5Command", ColorPressedSource: "ColorButtonDifficulty5Source",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "8x8", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty5Command", backgroundColor: "ColorButtonDifficulty5Source",
+                    roundedCorners: false, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonDifficulty6 = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "9x9", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty6Command", ColorPressedSource: "ColorButtonDifficulty6Source",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "9x9", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty6Command", backgroundColor: "ColorButtonDifficulty6Source",
+                    roundedCorners: false, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
             
-            frameLevelsStatistics = new MyXamarinFunctions.MyFrame(ColorSource: "ColorSource3", IsVisible: false, IsVisibleSource: "");
+            frameLevelsStatistics = new MyXamarinFunctions.MyFrame(backgroundColor: "ColorSource3", roundedCorners: false, visible: "");
 
-            textLevelsAchievement = new MyXamarinFunctions.MyText(TextSource: "TextAchievementSource", ColorSource: "ColorSource1", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textLevelsAchievement = new MyXamarinFunctions.MyText(textSource: "TextAchievementSource", textColor: "ColorSource1", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
-            textLevelsAverage = new MyXamarinFunctions.MyText(TextSource: "TextAverageSource", ColorSource: "ColorSource1", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textLevelsAverage = new MyXamarinFunctions.MyText(textSource: "TextAverageSource", textColor: "ColorSource1", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
-            textLevelsBest = new MyXamarinFunctions.MyText(TextSource: "TextBestSource", ColorSource: "ColorSource1", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textLevelsBest = new MyXamarinFunctions.MyText(textSource: "TextBestSource", textColor: "ColorSource1", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
             // MeasureFirstItem sizes every row from the first row's measurement. The fixed
             // HeightRequest of 70 in the template keeps the rows consistent with it.
@@ -449,7 +449,7 @@ namespace Nortaren
             {
                 // The column stars add up to 100, so each value is a percentage of the row width.
                 // The odd columns hold content and the 1 % columns between them are spacers.
-                var gridLevels = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+                var gridLevels = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
                 {
                     ColumnDefinitions = new ColumnDefinitionCollection
                     {
@@ -471,15 +471,15 @@ namespace Nortaren
                     }
                 };
 
-                var imageLevel = new MyXamarinFunctions.MyImage(NameSource: "ImageSource", ColorNameSource: "ColorContentSource", IsVisibleSource: "");
-                var textLevelNumber = new MyXamarinFunctions.MyText(TextSource: "NumberSource", ColorSource: "ColorContentSource", IsVisible: true, IsVisibleSource: "",
-                    ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: false, FontSize: 3);
-                var textLevelTime = new MyXamarinFunctions.MyText(TextSource: "RecordTimeSource", ColorSource: "ColorContentSource", IsVisible: true, IsVisibleSource: "",
-                    ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
-                var imageReplayLevel = new MyXamarinFunctions.MyImage(NameSource: "restart", ColorNameSource: "ColorContentSource", IsVisibleSource: "ReplayVisible");
-                var imageStar1Level = new MyXamarinFunctions.MyImage(NameSource: "star_gold", ColorNameSource: "ColorContentSource", IsVisibleSource: "Star1Visible");
-                var imageStar2Level = new MyXamarinFunctions.MyImage(NameSource: "star_gold", ColorNameSource: "ColorContentSource", IsVisibleSource: "Star2Visible");
-                var imageStar3Level = new MyXamarinFunctions.MyImage(NameSource: "star_gold", ColorNameSource: "ColorContentSource", IsVisibleSource: "Star3Visible");
+                var imageLevel = new MyXamarinFunctions.MyImage(imageSource: "ImageSource", tintColor: "ColorContentSource", visible: "");
+                var textLevelNumber = new MyXamarinFunctions.MyText(textSource: "NumberSource", textColor: "ColorContentSource", centered: true, fontFamily: "",
+                    backgroundColor: "", lineHeight: 1, visible: "", wrap: false, textSize: 3);
+                var textLevelTime = new MyXamarinFunctions.MyText(textSource: "RecordTimeSource", textColor: "ColorContentSource", centered: true, fontFamily: "",
+                    backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
+                var imageReplayLevel = new MyXamarinFunctions.MyImage(imageSource: "restart", tintColor: "ColorContentSource", visible: "ReplayVisible");
+                var imageStar1Level = new MyXamarinFunctions.MyImage(imageSource: "star_gold", tintColor: "ColorContentSource", visible: "Star1Visible");
+                var imageStar2Level = new MyXamarinFunctions.MyImage(imageSource: "star_gold", tintColor: "ColorContentSource", visible: "Star2Visible");
+                var imageStar3Level = new MyXamarinFunctions.MyImage(imageSource: "star_gold", tintColor: "ColorContentSource", visible: "Star3Visible");
 
                 // Content goes into columns 1, 3, 5, 7, 9, 11 and 13. Each one is bound to the
                 // item, not the page, through the "...Source" and "...Visible" names.
@@ -500,7 +500,7 @@ namespace Nortaren
             
             // Six 100-star columns separated by 1-star gaps give a total of 605. Each difficulty
             // button gets one 100-wide column, and the statistics texts span several.
-            contentLevels = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            contentLevels = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {
                         new ColumnDefinition { Width = new GridLength(100, GridUnitType.Star) },
@@ -570,146 +570,146 @@ namespace Nortaren
         private void InitPanelParameters()
         {
             // The title is plain localized text, upper-cased here, and not a binding path.
-            textParametersTitle = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.Parameters.ToUpper(), ColorSource: "ColorSource1", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "ColorSource3", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 4);
+            textParametersTitle = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.Parameters.ToUpper(), textColor: "ColorSource1", centered: true, fontFamily: "",
+                backgroundColor: "ColorSource3", lineHeight: 1, visible: "", wrap: true, textSize: 4);
 
             buttonBackParameters = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "back",  ColorSource: "ColorSource1",
-                    TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonBackParametersCommand", ColorPressedSource: "",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: "ColorSource5", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "back",  contentColor: "ColorSource1",
+                    textSource: "", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonBackParametersCommand", backgroundColor: "",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: "ColorSource5", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonShopParameters = new MyXamarinFunctions.MyFlexButton
             (
-                NameSource: "shop",  ColorSource: "ColorSource4",
-                TextSource: MyXamarinFunctions.Lang.Get.Premium,
-                IsTextVisible: false, ColorTextSource: "",
-                CommandSource: "ButtonShopParametersCommand", ColorPressedSource: "ColorSource1",
-                IsVisible: false, IsVisibleSource: "",
-                IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false,
-                ImageRotationSource: 3
+                imageSource: "shop",  contentColor: "ColorSource4",
+                textSource: MyXamarinFunctions.Lang.Get.Premium,
+                centered: false, fontFamily: "",
+                buttonCommand: "ButtonShopParametersCommand", backgroundColor: "ColorSource1",
+                roundedCorners: false, visible: "",
+                pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false,
+                textSize: 3
             );
             
             buttonRestorePurchase = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "restart",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.RestorePurchase, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonRestorePurchaseCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "restart",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.RestorePurchase, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonRestorePurchaseCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonRateParameters = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "rate",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.Rate, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonRateParametersCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "rate",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.Rate, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonRateParametersCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
             
             buttonTheme = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "theme",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.Theme, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonThemeCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "theme",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.Theme, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonThemeCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonSound = new MyXamarinFunctions.MyFlexButton(
-                NameSource: "sound",
-                ColorSource: "ColorSource4",
-                TextSource: MyXamarinFunctions.Lang.Get.Sound,
-                IsTextVisible: false,
-                ColorTextSource: "",
-                CommandSource: "ButtonSoundCommand",
-                ColorPressedSource: "ColorSource1",
-                IsVisible: false,
-                IsVisibleSource: "",
-                IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                ColorNameSource: "",
-                PaddingWidth: 20, PaddingHeight: 0,
-                CornerRadius: 15,
-                Transparency: 66, ShadowRadius: 5,
-                IsImageVisible: true, IsFlowDirectionRightToLeft: false, ColorShadowSource: "ImageSwitchSoundSource",
-                ImageVisibleSource: false,
-                ImageRotationSource: 3
+                imageSource: "sound",
+                contentColor: "ColorSource4",
+                textSource: MyXamarinFunctions.Lang.Get.Sound,
+                centered: false,
+                fontFamily: "",
+                buttonCommand: "ButtonSoundCommand",
+                backgroundColor: "ColorSource1",
+                roundedCorners: false,
+                visible: "",
+                pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                pressedContentColor: "",
+                marginTop: 20, marginLeft: 0,
+                imageWidth: 15,
+                imageHeight: 66, imageTextSpace: 5,
+                colorImage: true, soundButton: false, imageRightSource: "ImageSwitchSoundSource",
+                imageTopPosition: false,
+                textSize: 3
             );
 
             buttonVibrations = new MyXamarinFunctions.MyFlexButton(
-                NameSource: "vibration",
-                ColorSource: "ColorSource4",
-                TextSource: MyXamarinFunctions.Lang.Get.Vibration,
-                IsTextVisible: false,
-                ColorTextSource: "",
-                CommandSource: "ButtonVibrationsCommand",
-                ColorPressedSource: "ColorSource1",
-                IsVisible: false,
-                IsVisibleSource: "",
-                IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                ColorNameSource: "",
-                PaddingWidth: 20, PaddingHeight: 0,
-                CornerRadius: 15,
-                Transparency: 66, ShadowRadius: 5,
-                IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "ImageSwitchVibrationsSource",
-                ImageVisibleSource: false,
-                ImageRotationSource: 3
+                imageSource: "vibration",
+                contentColor: "ColorSource4",
+                textSource: MyXamarinFunctions.Lang.Get.Vibration,
+                centered: false,
+                fontFamily: "",
+                buttonCommand: "ButtonVibrationsCommand",
+                backgroundColor: "ColorSource1",
+                roundedCorners: false,
+                visible: "",
+                pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                pressedContentColor: "",
+                marginTop: 20, marginLeft: 0,
+                imageWidth: 15,
+                imageHeight: 66, imageTextSpace: 5,
+                colorImage: true, soundButton: true, imageRightSource: "ImageSwitchVibrationsSource",
+                imageTopPosition: false,
+                textSize: 3
             );
             
             buttonSleepingMode = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "sleeping_mode",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.SleepingMode, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonSleepingModeCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "ImageSwitchSleepingModeSource", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "sleeping_mode",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.SleepingMode, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonSleepingModeCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "ImageSwitchSleepingModeSource", imageTopPosition: false, textSize: 3);
             
             buttonNotifications = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "notifications",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.Notifications, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonNotificationsCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "ImageSwitchNotificationsSource", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "notifications",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.Notifications, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonNotificationsCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "ImageSwitchNotificationsSource", imageTopPosition: false, textSize: 3);
             
             buttonTutorial = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "tutorial",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.Tutorial, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonTutorialCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "tutorial",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.Tutorial, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonTutorialCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             buttonSumba = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "sumba",  ColorSource: "ColorSource4",
-                    TextSource: MyXamarinFunctions.Lang.Get.Sumba, IsTextVisible: false, ColorTextSource: "",
-                    CommandSource: "ButtonSumbaCommand", ColorPressedSource: "ColorSource1",
-                    IsVisible: false, IsVisibleSource: "",
-                    IsImageHighLighted: false, ColorBackgroundSource: "ColorSource2",
-                    ColorNameSource: "", PaddingWidth: 20, PaddingHeight: 0,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: false, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "sumba",  contentColor: "ColorSource4",
+                    textSource: MyXamarinFunctions.Lang.Get.Sumba, centered: false, fontFamily: "",
+                    buttonCommand: "ButtonSumbaCommand", backgroundColor: "ColorSource1",
+                    roundedCorners: false, visible: "",
+                    pressedScale: false, pressedBackgroundColor: "ColorSource2",
+                    pressedContentColor: "", marginTop: 20, marginLeft: 0,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: false, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
             
             // The column stars add up to 100. The rows are a 140-star title row, then nine 83-star
             // button rows separated by 3-star gaps, 911 stars in all.
-            panelParameters = new MyXamarinFunctions.MyGrid(ColorSource: "ColorSource3", IsVisibleSource: "PanelParametersVisible")
+            panelParameters = new MyXamarinFunctions.MyGrid(backgroundColor: "ColorSource3", visible: "PanelParametersVisible")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {
                     new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) },
@@ -783,93 +783,93 @@ namespace Nortaren
         /// </summary>
         private void InitPanelPause()
         {
-            panelPause = new MyXamarinFunctions.MyDialog(ColorSource: "ColorSource3", ColorsBarSource: "ColorSource1",
-                TextTitleSource: "NORTAREN", ColorTitleSource: "ColorSource5", BarHeight: 12, ContentHeight: 88, BackgroundHeight: 100,
-                IsVisibleSource: "PanelPauseVisible", IsVisible: true, BorderWidth: 5);
+            panelPause = new MyXamarinFunctions.MyDialog(titleBarColor: "ColorSource3", backgroundColor: "ColorSource1",
+                textTitleSource: "NORTAREN", textColor: "ColorSource5", titleHeight: 12, contentHeight: 88, contentWidth: 100,
+                visible: "PanelPauseVisible", roundCorners: true, textSize: 5);
             
             // Uses the same "ButtonDifficulty1Command" as buttonDifficulty1 in the levels panel,
             // so both start the same board size.
-            buttonNew1 = new MyXamarinFunctions.MyFlexButton(NameSource: "", ColorSource: "ColorSource1",
-                    TextSource: "4x4", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty1Command", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonNew1 = new MyXamarinFunctions.MyFlexButton(imageSource: "", contentColor: "ColorSource1",
+                    textSource: "4x4", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty1Command", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonNew2 = new MyXamarinFunctions.MyFlexButton(NameSource: "", ColorSource: "ColorSource1",
-                    TextSource: "5x5", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty2Command", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonNew2 = new MyXamarinFunctions.MyFlexButton(imageSource: "", contentColor: "ColorSource1",
+                    textSource: "5x5", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty2Command", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonNew3 = new MyXamarinFunctions.MyFlexButton(NameSource: "", ColorSource: "ColorSource1",
-                    TextSource: "6x6", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty3Command", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonNew3 = new MyXamarinFunctions.MyFlexButton(imageSource: "", contentColor: "ColorSource1",
+                    textSource: "6x6", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty3Command", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonNew4 = new MyXamarinFunctions.MyFlexButton(NameSource: "", ColorSource: "ColorSource1",
-                    TextSource: "7x7", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty4Command", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonNew4 = new MyXamarinFunctions.MyFlexButton(imageSource: "", contentColor: "ColorSource1",
+                    textSource: "7x7", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty4Command", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonNew5 = new MyXamarinFunctions.MyFlexButton(NameSource: "", ColorSource: "ColorSource1",
-                    TextSource: "8x8", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty5Command", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonNew5 = new MyXamarinFunctions.MyFlexButton(imageSource: "", contentColor: "ColorSource1",
+                    textSource: "8x8", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty5Command", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonNew6 = new MyXamarinFunctions.MyFlexButton(NameSource: "", ColorSource: "ColorSource1",
-                    TextSource: "9x9", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonDifficulty6Command", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonNew6 = new MyXamarinFunctions.MyFlexButton(imageSource: "", contentColor: "ColorSource1",
+                    textSource: "9x9", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonDifficulty6Command", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonResume = new MyXamarinFunctions.MyFlexButton(NameSource: "play", ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.Resume, IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonResumeCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonResume = new MyXamarinFunctions.MyFlexButton(imageSource: "play", contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.Resume, centered: true, fontFamily: "",
+                    buttonCommand: "ButtonResumeCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            buttonRestart = new MyXamarinFunctions.MyFlexButton(NameSource: "restart", ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.Retry, IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonRestartCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 10, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+            buttonRestart = new MyXamarinFunctions.MyFlexButton(imageSource: "restart", contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.Retry, centered: true, fontFamily: "",
+                    buttonCommand: "ButtonRestartCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 10, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            textCurrentBoard = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.CurrentBoard.ToUpper(), ColorSource: "ColorSource3", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textCurrentBoard = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.CurrentBoard.ToUpper(), textColor: "ColorSource3", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
-            textNewBoard = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.NewBoard.ToUpper(), ColorSource: "ColorSource3", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textNewBoard = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.NewBoard.ToUpper(), textColor: "ColorSource3", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
             
             // Columns are 5/40/10/40/5 and the rows add up to 100. The size buttons sit in pairs
             // in columns 1 and 3, and the headings and full-width buttons span columns 1 to 3.
-            contentPause = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            contentPause = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {
                         new ColumnDefinition { Width = new GridLength(5, GridUnitType.Star) },
@@ -932,41 +932,41 @@ namespace Nortaren
         /// </summary>
         private void InitPanelRate()
         {
-            panelRate = new MyXamarinFunctions.MyDialog(ColorSource: "ColorSource3", ColorsBarSource: "ColorSource1",
-                TextTitleSource: MyXamarinFunctions.Lang.Get.Rate.ToUpper(), ColorTitleSource: "ColorSource1", BarHeight: 12, ContentHeight: 40, BackgroundHeight: 80,
-                IsVisibleSource: "PanelRateVisible", IsVisible: true, BorderWidth: 4);
+            panelRate = new MyXamarinFunctions.MyDialog(titleBarColor: "ColorSource3", backgroundColor: "ColorSource1",
+                textTitleSource: MyXamarinFunctions.Lang.Get.Rate.ToUpper(), textColor: "ColorSource1", titleHeight: 12, contentHeight: 40, contentWidth: 80,
+                visible: "PanelRateVisible", roundCorners: true, textSize: 4);
 
             buttonBackRate = new MyXamarinFunctions.MyFlexButton(
-                NameSource: "back",  ColorSource: "ColorSource1",
-                TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                CommandSource: "ButtonBackCommand", ColorPressedSource: "",
-                IsVisible: true, IsVisibleSource: "",
-                IsImageHighLighted: true, ColorBackgroundSource: "",
-                ColorNameSource: "ColorSource5", PaddingWidth: 2, PaddingHeight: 25,
-                CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                imageSource: "back",  contentColor: "ColorSource1",
+                textSource: "", centered: true, fontFamily: "",
+                buttonCommand: "ButtonBackCommand", backgroundColor: "",
+                roundedCorners: true, visible: "",
+                pressedScale: true, pressedBackgroundColor: "",
+                pressedContentColor: "ColorSource5", marginTop: 2, marginLeft: 25,
+                imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             panelRate.Children.Add(buttonBackRate, 2, 3, 1, 2);
 
             buttonRate = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "thumb_up", ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.Rate.ToUpper(), IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonRateCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 10,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "thumb_up", contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.Rate.ToUpper(), centered: true, fontFamily: "",
+                    buttonCommand: "ButtonRateCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 10,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             // The code point is outside the Basic Multilingual Plane, so it needs
             // char.ConvertFromUtf32 to produce a two-char string; a single char literal cannot
             // hold it.
-            textRate = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.Rate1 + "\n\n" + MyXamarinFunctions.Lang.Get.Rate2 + " " + char.ConvertFromUtf32(0x1F64F), ColorSource: "ColorSource4", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textRate = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.Rate1 + "\n\n" + MyXamarinFunctions.Lang.Get.Rate2 + " " + char.ConvertFromUtf32(0x1F64F), textColor: "ColorSource4", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
             // A single column with rows 1/40/1/13/1, 56 stars in all. The text takes row 1 and the
             // button row 3.
-            contentRate = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            contentRate = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 RowDefinitions = new RowDefinitionCollection
                             {
@@ -997,10 +997,10 @@ namespace Nortaren
         /// </summary>
         private void InitPanelPopup()
         {
-            panelPopup = new MyXamarinFunctions.MyPopup(ColorSource: "ColorSource3", ColorLine: "ColorSource1",
-                TextTitleSource: "TextPopupTitleSource", ColorTitleSource: "ColorSource1",
-                BackgroundHeight: 80,
-                IsVisibleSource: "PanelPopupVisible", IsVisible: true, BorderWidth: 4);
+            panelPopup = new MyXamarinFunctions.MyPopup(titleBarColor: "ColorSource3", backgroundColor: "ColorSource1",
+                textTitleSource: "TextPopupTitleSource", textTitleColor: "ColorSource1",
+                contentWidth: 80,
+                visible: "PanelPopupVisible", roundCorners: true, textSize: 4);
 
             contentPage.Children.Add(panelPopup, MyXamarinFunctions.Tools.ConvertRectanglePercentage(0, 100, 0, 100, 100), AbsoluteLayoutFlags.All);
         }
@@ -1027,52 +1027,52 @@ namespace Nortaren
         /// </summary>
         private void InitPanelShop()
         {
-            panelShop = new MyXamarinFunctions.MyDialog(ColorSource: "ColorSource3", ColorsBarSource: "ColorSource1",
-                TextTitleSource: MyXamarinFunctions.Lang.Get.Premium.ToUpper(), ColorTitleSource: "ColorSource1", BarHeight: 12, ContentHeight: 60, BackgroundHeight: 80,
-                IsVisibleSource: "PanelShopVisible", IsVisible: true, BorderWidth: 4);
+            panelShop = new MyXamarinFunctions.MyDialog(titleBarColor: "ColorSource3", backgroundColor: "ColorSource1",
+                textTitleSource: MyXamarinFunctions.Lang.Get.Premium.ToUpper(), textColor: "ColorSource1", titleHeight: 12, contentHeight: 60, contentWidth: 80,
+                visible: "PanelShopVisible", roundCorners: true, textSize: 4);
 
             buttonBackShop = new MyXamarinFunctions.MyFlexButton(
-                NameSource: "back",  ColorSource: "ColorSource1",
-                TextSource: "", IsTextVisible: true, ColorTextSource: "",
-                CommandSource: "ButtonBackShopCommand", ColorPressedSource: "",
-                IsVisible: true, IsVisibleSource: "",
-                IsImageHighLighted: true, ColorBackgroundSource: "",
-                ColorNameSource: "ColorSource5", PaddingWidth: 2, PaddingHeight: 25,
-                CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                imageSource: "back",  contentColor: "ColorSource1",
+                textSource: "", centered: true, fontFamily: "",
+                buttonCommand: "ButtonBackShopCommand", backgroundColor: "",
+                roundedCorners: true, visible: "",
+                pressedScale: true, pressedBackgroundColor: "",
+                pressedContentColor: "ColorSource5", marginTop: 2, marginLeft: 25,
+                imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
             panelShop.Children.Add(buttonBackShop, 2, 3, 1, 2);
 
             buttonBuy = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "ButtonBuySource", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonBuyCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "ColorSource5",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 3);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "ButtonBuySource", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonBuyCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "ColorSource5",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
 
-            textShop1 = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.RemoveAds, ColorSource: "ColorSource4", IsVisible: false, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textShop1 = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.RemoveAds, textColor: "ColorSource4", centered: false, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
-            textShop2 = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.UnlockDifficulties, ColorSource: "ColorSource4", IsVisible: false, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textShop2 = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.UnlockDifficulties, textColor: "ColorSource4", centered: false, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
-            textShop3 = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.UnlockGrids, ColorSource: "ColorSource4", IsVisible: false, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textShop3 = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.UnlockGrids, textColor: "ColorSource4", centered: false, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
-            textShop4 = new MyXamarinFunctions.MyText(TextSource: MyXamarinFunctions.Lang.Get.UnlockHints, ColorSource: "ColorSource4", IsVisible: false, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 3);
+            textShop4 = new MyXamarinFunctions.MyText(textSource: MyXamarinFunctions.Lang.Get.UnlockHints, textColor: "ColorSource4", centered: false, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 3);
 
-            imageShop1 = new MyXamarinFunctions.MyImage(NameSource: "ads", ColorNameSource: "ColorSource4", IsVisibleSource: "");
-            imageShop2 = new MyXamarinFunctions.MyImage(NameSource: "difficulty", ColorNameSource: "ColorSource4", IsVisibleSource: "");
-            imageShop3 = new MyXamarinFunctions.MyImage(NameSource: "grid", ColorNameSource: "ColorSource4", IsVisibleSource: "");
-            imageShop4 = new MyXamarinFunctions.MyImage(NameSource: "hint", ColorNameSource: "ColorSource4", IsVisibleSource: "");
+            imageShop1 = new MyXamarinFunctions.MyImage(imageSource: "ads", tintColor: "ColorSource4", visible: "");
+            imageShop2 = new MyXamarinFunctions.MyImage(imageSource: "difficulty", tintColor: "ColorSource4", visible: "");
+            imageShop3 = new MyXamarinFunctions.MyImage(imageSource: "grid", tintColor: "ColorSource4", visible: "");
+            imageShop4 = new MyXamarinFunctions.MyImage(imageSource: "hint", tintColor: "ColorSource4", visible: "");
 
             // Icons go in column 1 (15 %) and texts in column 3 (73 %) across four 10-star rows.
             // The buy button spans columns 1 to 3 in the 7-star row 9.
-            contentShop = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            contentShop = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {
                         new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) },
@@ -1142,95 +1142,95 @@ namespace Nortaren
         /// </summary>
         private void InitPanelWon()
         {
-            panelWon = new MyXamarinFunctions.MyDialog(ColorSource: "ColorSource3", ColorsBarSource: "ColorSource1",
-                TextTitleSource: MyXamarinFunctions.Lang.Get.YouWon.ToUpper() + "!", ColorTitleSource: "ColorSource1", BarHeight: 12, ContentHeight: 75, BackgroundHeight: 90,
-                IsVisibleSource: "PanelWonVisible", IsVisible: true, BorderWidth: 5);
+            panelWon = new MyXamarinFunctions.MyDialog(titleBarColor: "ColorSource3", backgroundColor: "ColorSource1",
+                textTitleSource: MyXamarinFunctions.Lang.Get.YouWon.ToUpper() + "!", textColor: "ColorSource1", titleHeight: 12, contentHeight: 75, contentWidth: 90,
+                visible: "PanelWonVisible", roundCorners: true, textSize: 5);
 
             buttonChangeLevel = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.ChangeLevel, IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonChangeLevelCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "ButtonChangeLevelVisible",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 4);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.ChangeLevel, centered: true, fontFamily: "",
+                    buttonCommand: "ButtonChangeLevelCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "ButtonChangeLevelVisible",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 4);
 
             buttonNextGame = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "",  ColorSource: "ColorSource1",
-                    TextSource: "ButtonNextGameWonSource", IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonNextGameCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: "", PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: false, ImageRotationSource: 4);
+                    imageSource: "",  contentColor: "ColorSource1",
+                    textSource: "ButtonNextGameWonSource", centered: true, fontFamily: "",
+                    buttonCommand: "ButtonNextGameCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: "", marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 4);
             
             buttonRateWon = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "rate",  ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.Rate, IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonRateWonCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: true, ImageRotationSource: 2);
+                    imageSource: "rate",  contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.Rate, centered: true, fontFamily: "",
+                    buttonCommand: "ButtonRateWonCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: true, textSize: 2);
 
             buttonShare = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "share",  ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.Share, IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonShareCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: true, ImageRotationSource: 2);
+                    imageSource: "share",  contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.Share, centered: true, fontFamily: "",
+                    buttonCommand: "ButtonShareCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: true, textSize: 2);
 
             buttonShop = new MyXamarinFunctions.MyFlexButton(
-                    NameSource: "shop",  ColorSource: "ColorSource1",
-                    TextSource: MyXamarinFunctions.Lang.Get.Shop, IsTextVisible: true, ColorTextSource: "",
-                    CommandSource: "ButtonShopCommand", ColorPressedSource: "ColorSource4",
-                    IsVisible: true, IsVisibleSource: "",
-                    IsImageHighLighted: true, ColorBackgroundSource: "",
-                    ColorNameSource: colorIconsPressed, PaddingWidth: 2, PaddingHeight: 2,
-                    CornerRadius: 15, Transparency: 66, ShadowRadius: 5,
-                    IsImageVisible: true, IsFlowDirectionRightToLeft: true, ColorShadowSource: "", ImageVisibleSource: true, ImageRotationSource: 2);
+                    imageSource: "shop",  contentColor: "ColorSource1",
+                    textSource: MyXamarinFunctions.Lang.Get.Shop, centered: true, fontFamily: "",
+                    buttonCommand: "ButtonShopCommand", backgroundColor: "ColorSource4",
+                    roundedCorners: true, visible: "",
+                    pressedScale: true, pressedBackgroundColor: "",
+                    pressedContentColor: colorIconsPressed, marginTop: 2, marginLeft: 2,
+                    imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
+                    colorImage: true, soundButton: true, imageRightSource: "", imageTopPosition: true, textSize: 2);
 
-            imageDifficulty = new MyXamarinFunctions.MyImage(NameSource: "difficulty", ColorNameSource: "ColorSource3", IsVisibleSource: "");
-            imageReplayGame = new MyXamarinFunctions.MyImage(NameSource: "restart", ColorNameSource: "ColorSource5", IsVisibleSource: "ImageReplayVisible");
+            imageDifficulty = new MyXamarinFunctions.MyImage(imageSource: "difficulty", tintColor: "ColorSource3", visible: "");
+            imageReplayGame = new MyXamarinFunctions.MyImage(imageSource: "restart", tintColor: "ColorSource5", visible: "ImageReplayVisible");
             // Aligned to the end of its cell, while imageStar3 is aligned to the start, which
             // pulls the three stars toward the centre.
-            imageStar1 = new MyXamarinFunctions.MyImage(NameSource: "ImageStar1Source", ColorNameSource: "ColorSource5", IsVisibleSource: "")
+            imageStar1 = new MyXamarinFunctions.MyImage(imageSource: "ImageStar1Source", tintColor: "ColorSource5", visible: "")
             {
                 HorizontalOptions = LayoutOptions.End
             };
-            imageStar2 = new MyXamarinFunctions.MyImage(NameSource: "ImageStar2Source", ColorNameSource: "ColorSource5", IsVisibleSource: "");
-            imageStar3 = new MyXamarinFunctions.MyImage(NameSource: "ImageStar3Source", ColorNameSource: "ColorSource5", IsVisibleSource: "")
+            imageStar2 = new MyXamarinFunctions.MyImage(imageSource: "ImageStar2Source", tintColor: "ColorSource5", visible: "");
+            imageStar3 = new MyXamarinFunctions.MyImage(imageSource: "ImageStar3Source", tintColor: "ColorSource5", visible: "")
             {
                 HorizontalOptions = LayoutOptions.Start
             };
-            imageTime = new MyXamarinFunctions.MyImage(NameSource: "chronometer", ColorNameSource: "ColorSource3", IsVisibleSource: "");
+            imageTime = new MyXamarinFunctions.MyImage(imageSource: "chronometer", tintColor: "ColorSource3", visible: "");
             
-            textDifficultyWon = new MyXamarinFunctions.MyText(TextSource: "TextDifficultySource", ColorSource: "ColorSource3", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 4);
+            textDifficultyWon = new MyXamarinFunctions.MyText(textSource: "TextDifficultySource", textColor: "ColorSource3", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 4);
 
-            textTime = new MyXamarinFunctions.MyText(TextSource: "TextTimerSource", ColorSource: "ColorSource3", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 4);
+            textTime = new MyXamarinFunctions.MyText(textSource: "TextTimerSource", textColor: "ColorSource3", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 4);
 
-            frameWonStatistics = new MyXamarinFunctions.MyFrame(ColorSource: "ColorSource3", IsVisible: false, IsVisibleSource: "");
+            frameWonStatistics = new MyXamarinFunctions.MyFrame(backgroundColor: "ColorSource3", roundedCorners: false, visible: "");
 
-            textWonAchievement = new MyXamarinFunctions.MyText(TextSource: "TextAchievementSource", ColorSource: "ColorSource2", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textWonAchievement = new MyXamarinFunctions.MyText(textSource: "TextAchievementSource", textColor: "ColorSource2", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
-            textWonAverage = new MyXamarinFunctions.MyText(TextSource: "TextAverageSource", ColorSource: "ColorSource2", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textWonAverage = new MyXamarinFunctions.MyText(textSource: "TextAverageSource", textColor: "ColorSource2", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
-            textWonBest = new MyXamarinFunctions.MyText(TextSource: "TextBestSource", ColorSource: "ColorSource2", IsVisible: true, IsVisibleSource: "",
-                ColorBorderSource: "", Transparency: 1, IsTransparentSource: "", Bold: true, FontSize: 2);
+            textWonBest = new MyXamarinFunctions.MyText(textSource: "TextBestSource", textColor: "ColorSource2", centered: true, fontFamily: "",
+                backgroundColor: "", lineHeight: 1, visible: "", wrap: true, textSize: 2);
 
             // Columns alternate 3-star gaps with 13-star content and total 99. Three-column spans
             // such as 1-4, 5-8 and 9-12 each cover two content columns and one gap.
-            contentWon = new MyXamarinFunctions.MyGrid(ColorSource: "", IsVisibleSource: "")
+            contentWon = new MyXamarinFunctions.MyGrid(backgroundColor: "", visible: "")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {
                         new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) },

@@ -2138,7 +2138,7 @@ namespace Nortaren
             double nbOptions = 0;
             double nbIsSolved = 0;
             Combo scenarioCombo = null;
-            List<List<Combo>> listCombo = mainBoard.GetAllOptionsPerTarget(-1); // Get all available combos in main board
+            List<Combo>[] listCombo = mainBoard.GetAllOptionsPerTarget(-1); // Get all available combos in main board
 
             foreach (List<Combo> listOfCombos in listCombo)
             {
