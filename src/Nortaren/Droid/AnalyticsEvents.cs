@@ -6,6 +6,7 @@ using MyXamarinFunctions;
 using Plugin.CurrentActivity;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Nortaren.Droid.AnalyticsEvents))]
 namespace Nortaren.Droid
 {
 

@@ -4,6 +4,7 @@ using SkiaSharp;
 using System;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Nortaren.Droid.CustomFont))]
 namespace Nortaren.Droid
 {
     public class CustomFont : ICustomFont
