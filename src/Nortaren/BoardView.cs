@@ -517,9 +517,9 @@ namespace Nortaren
                 return;
             }
             
-            // On Pressed, the border button under the finger runs its command at once, with the
-            // row and column as strings. Horizontal buttons are checked before vertical ones, so
-            // an overlap resolves to horizontal.
+            // On Pressed, the border button under the finger is remembered, and Released runs its
+            // command once. Horizontal buttons are checked before vertical ones, so an overlap
+            // resolves to horizontal.
             if (e.ActionType == SKTouchAction.Pressed)
             {
                 for (int i = 0; i < boardSize - 1; i++)
@@ -529,8 +529,6 @@ namespace Nortaren
                         if (GetPositionButtonBlockHorizontal(i, j).Contains(e.Location))
                         {
                             pressedBlock = new Block(i, j, true);
-                            ButtonBlockHorizontalCommand.Execute(
-                                new string[] {pressedBlock.i.ToString(), pressedBlock.j.ToString()});
                             return;
                         }
                     }
@@ -543,8 +541,6 @@ namespace Nortaren
                         if (GetPositionButtonBlockVertical(i, j).Contains(e.Location))
                         {
                             pressedBlock = new Block(i, j, false);
-                            ButtonBlockVerticalCommand.Execute(
-                                new string[] {pressedBlock.i.ToString(), pressedBlock.j.ToString()});
                             return;
                         }
                     }
@@ -565,8 +561,7 @@ namespace Nortaren
                     SwipeCellCommand.Execute(new string[] {swipeCombo.i1.ToString(),swipeCombo.j1.ToString(),swipeCombo.i2.ToString(),swipeCombo.j2.ToString()});
                 }
                 // If no swipe target was reached and the finger lifts inside the remembered
-                // button, that button's command runs again, in addition to the run on Pressed.
-                // pressedBlock is cleared only on this path.
+                // button, that button's command runs. pressedBlock is cleared only on this path.
                 if (pressedBlock != null)
                 {
                     if (swipeCombo == null || swipeCombo.i2 == -1)

@@ -75,7 +75,7 @@ namespace SkiaSharp.Views.Forms
             {
                 OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
                 surface.Canvas.Flush();
-                LastImage?.Dispose();
+                // The previous image is left to the collector: a reader may still hold it.
                 LastImage = surface.Snapshot();
             }
         }

@@ -92,7 +92,7 @@ namespace Phone
             throw new InvalidOperationException("No activity is marked MainLauncher.");
         }
 
-        public void Tap(double x, double y)
+        public void Tap(double x, double y, int wait = -1)
         {
             looper.Invoke(() =>
             {
@@ -115,14 +115,14 @@ namespace Phone
                     item.Key.SelectedItem = item.Value;
                 }
             });
-            Settle();
+            After(wait);
         }
 
         /// <summary>
         /// Pressed at the start, moved in ten steps, released at the end, on the canvas under the
-        /// start.
+        /// start. A wait that is not negative replaces the settling.
         /// </summary>
-        public void Swipe(double x1, double y1, double x2, double y2)
+        public void Swipe(double x1, double y1, double x2, double y2, int wait = -1)
         {
             looper.Invoke(() =>
             {
@@ -138,7 +138,7 @@ namespace Phone
                 }
                 canvas.SendTouch(new SKTouchEventArgs(1, SKTouchAction.Released, At(x2, y2), false));
             });
-            Settle();
+            After(wait);
         }
 
         public void Back()
@@ -157,6 +157,21 @@ namespace Phone
         {
             looper.Invoke(() => App.SendResume());
             Settle();
+        }
+
+        /// <summary>
+        /// Settles after a command, or waits the given time when it is not negative.
+        /// </summary>
+        void After(int wait)
+        {
+            if (wait < 0)
+            {
+                Settle();
+            }
+            else
+            {
+                Wait(wait);
+            }
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System.Linq;
 using Nortaren;
 using SkiaSharp;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 using static Nortaren.Tests.Play;
 
@@ -44,6 +45,102 @@ namespace Nortaren.Tests
 
             Tap(phone, "Next board 4x4");
             Assert.Contains("4x4 : N°1 / 100", phone.Texts());
+            phone.Sleep();
+        }
+    
+        [Fact]
+        public void SwipeUsesAPairTheSameSwipeCancelsItAndAnInvalidOneCostsASecond()
+        {
+            var phone = StartAfterTutorial();
+            Board board = Board(phone);
+            SKImage before = BoardImage(phone);
+            Combo pair = Solution(board)[0];
+
+            Swipe(phone, pair);
+            Assert.True(board.IsSameCombo(pair));
+            Assert.Equal(7, board.GetRemainingTargetsToDo());
+            Assert.False(SameImage(before, BoardImage(phone)));
+
+            Swipe(phone, pair);
+            Assert.Empty(board.combos);
+            Assert.Equal(8, board.GetRemainingTargetsToDo());
+
+            Combo impossible = ImpossiblePair(board);
+            SKImage calm = BoardImage(phone);
+            Point from = Cell(4, impossible.i1, impossible.j1), to = Cell(4, impossible.i2, impossible.j2);
+            phone.Swipe(from.X, from.Y, to.X, to.Y, 600);
+            Assert.NotNull(board.errorCombo);
+            Assert.False(SameImage(calm, BoardImage(phone)));
+            Assert.Contains(" (+1)", phone.Texts());
+            phone.Settle();
+            Assert.Null(board.errorCombo);
+            Assert.Contains("Watch out, the sum of this pair is not in the list below.", phone.Texts());
+            Assert.Equal(1, Preferences.Get("firstErrorImpossibleCombo", 0));
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void ATapOnAGapSetsAWallAndAnotherRemovesIt()
+        {
+            var phone = StartAfterTutorial();
+            Board board = Board(phone);
+            Point gap = new Point(104, Cell(4, 0, 0).Y);
+
+            Tap(phone, gap);
+            Assert.Equal(0, board.IsBlockAlreadySet(new Block(0, 0, false)));
+            Assert.Contains(phone.Texts(), t => t.StartsWith("Put blocks to track where you have impossible pairs."));
+            Tap(phone, "OK");
+
+            Tap(phone, gap);
+            Assert.Empty(board.blocks);
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void UndoAndRedoButtons()
+        {
+            var phone = StartAfterTutorial();
+            Board board = Board(phone);
+            Combo pair = Solution(board)[0];
+            Swipe(phone, pair);
+
+            Tap(phone, Undo);
+            Assert.Empty(board.combos);
+            Assert.True(Model(phone).ButtonRedoVisible);
+
+            Tap(phone, Redo);
+            Assert.True(board.IsSameCombo(pair));
+            Assert.Empty(board.redos);
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void HintPlaysTheNextPairAndAnAdPaysOneWhenNoneAreLeft()
+        {
+            var phone = StartAfterTutorial();
+            Board board = Board(phone);
+            Assert.Contains("2", phone.Texts());
+
+            Tap(phone, Hint);
+            Assert.Single(board.combos);
+            Assert.Equal(1, Preferences.Get("remainingHints", 2));
+            Assert.Contains(" (+20)", phone.Texts().Concat(new[] { Model(phone).TextTimerMalusSource }));
+
+            Tap(phone, Hint);
+            Assert.Equal(2, board.combos.Count);
+            Assert.Equal(0, Preferences.Get("remainingHints", 2));
+            Assert.Equal("►", Model(phone).TextRemainingHintsSource);
+
+            Tap(phone, Hint);
+            Assert.Equal(3, board.combos.Count);
+            Assert.Equal(1, Preferences.Get("remainingHints", 2));
+
+            Tap(phone, Undo);
+            Tap(phone, Undo);
+            Tap(phone, Undo);
+            Swipe(phone, WrongPair(board));
+            Tap(phone, Hint);
+            Assert.Contains(phone.Texts(), t => t.StartsWith("Be careful, your sums are not all correct."));
             phone.Sleep();
         }
     }

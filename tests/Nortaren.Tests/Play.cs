@@ -114,6 +114,57 @@ namespace Nortaren.Tests
             }
         }
 
+        /// <summary>
+        /// The first pair of neighbouring cells whose sum is no target at all.
+        /// </summary>
+        public static Combo ImpossiblePair(Board board)
+        {
+            for (int i = 0; i < board.size; i++)
+            {
+                for (int j = 0; j + 1 < board.size; j++)
+                {
+                    var combo = new Combo(i, j, i, j + 1);
+                    if (board.GetTargetIndex(board.GetComboSum(combo)) < 0)
+                    {
+                        return combo;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A pair that can be played but after which the solver can no longer finish the board.
+        /// </summary>
+        public static Combo WrongPair(Board board)
+        {
+            List<Combo> solution = Solution(board);
+            for (int i = 0; i < board.size; i++)
+            {
+                for (int j = 0; j < board.size; j++)
+                {
+                    foreach (var combo in new[] { new Combo(i, j, i, j + 1), new Combo(i, j, i + 1, j) })
+                    {
+                        if (!board.IsComboPossible(combo) || solution.Any(c => c.EqualCombo(combo)))
+                        {
+                            continue;
+                        }
+                        var copy = new Board(board);
+                        copy.PlayCombo(combo);
+                        foreach (Combo next in Solution(copy))
+                        {
+                            copy.PlayCombo(next);
+                        }
+                        if (!copy.IsBoardSolved())
+                        {
+                            return combo;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
         public static bool Sees(Phone.Phone phone, string text)
         {
             return phone.Texts().Any(t => t.Contains(text));
