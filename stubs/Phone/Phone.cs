@@ -22,6 +22,7 @@ namespace Phone
     {
         readonly Looper looper = Looper.MainLooper;
         readonly Dictionary<CollectionView, double> listScrolls = new Dictionary<CollectionView, double>();
+        readonly Dictionary<CollectionView, int> listScrollRequests = new Dictionary<CollectionView, int>();
         readonly Dictionary<object, View> listItemViews = new Dictionary<object, View>();
 
         public double ScreenWidth { get; }
@@ -49,7 +50,7 @@ namespace Phone
                 foreach (var list in Find<CollectionView>())
                 {
                     listScrolls[list] = 0;
-                    list.ScrollToRequested += (sender, e) => ScrollTo((CollectionView)sender, e.Index);
+                    list.ScrollToRequested += (sender, e) => listScrollRequests[(CollectionView)sender] = e.Index;
                 }
                 App.SendStart();
             });
@@ -358,6 +359,11 @@ namespace Phone
             }
             if (element is CollectionView list && list.ItemsSource is IEnumerable items)
             {
+                if (listScrollRequests.TryGetValue(list, out int index))
+                {
+                    ScrollTo(list, index);
+                    listScrollRequests.Remove(list);
+                }
                 double top = -listScrolls[list];
                 foreach (object item in items)
                 {
@@ -391,7 +397,8 @@ namespace Phone
         }
 
         /// <summary>
-        /// Scrolls the least that shows the item at index, as MakeVisible asks.
+        /// Scrolls the least that shows the item at index, as MakeVisible asks, once the list is
+        /// on the screen.
         /// </summary>
         void ScrollTo(CollectionView list, int index)
         {

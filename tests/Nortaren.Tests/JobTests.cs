@@ -143,5 +143,116 @@ namespace Nortaren.Tests
             Assert.Contains(phone.Texts(), t => t.StartsWith("Be careful, your sums are not all correct."));
             phone.Sleep();
         }
+    
+        [Fact]
+        public void WinningStopsTheTimerGivesStarsKeepsTheRecordAndAsksForARatingAfterFourWins()
+        {
+            var phone = StartAfterTutorial(("gamesWon", 3), ("gamesWonSincePanelRate", 3));
+            Solve(phone);
+
+            Assert.Contains("VICTORY!", phone.Texts());
+            Model model = Model(phone);
+            Assert.Equal("star_gold", model.ImageStar3Source);
+            string time = model.TextTimerSource;
+            phone.Wait(1200);
+            Assert.Equal(time, model.TextTimerSource);
+            Assert.Contains("Progress\n1%", phone.Texts());
+            Assert.Contains("Best\n" + time, phone.Texts());
+            Assert.Contains("Average\n" + time, phone.Texts());
+            Assert.Contains("\"plays\":1", Preferences.Get("games", ""));
+            Assert.DoesNotContain("\"recordTime\":0", Preferences.Get("games", ""));
+            Assert.Equal(4, Preferences.Get("gamesWon", 0));
+            Assert.True(model.PanelRateVisible);
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void NextBoardPauseResumeAndRestart()
+        {
+            var phone = StartAfterTutorial();
+            Solve(phone);
+            Tap(phone, "Next board 4x4");
+            Assert.Contains("4x4 : N°2 / 100", phone.Texts());
+            if (Model(phone).PanelPopupVisible)
+            {
+                Tap(phone, "OK");
+            }
+            Model model = Model(phone);
+
+            Tap(phone, Pause);
+            Assert.True(model.PanelPauseVisible);
+            string time = model.TextTimerSource;
+            phone.Wait(1500);
+            Assert.Equal(time, model.TextTimerSource);
+            Tap(phone, "Resume");
+            phone.Wait(1500);
+            Assert.NotEqual(time, model.TextTimerSource);
+
+            Board board = Board(phone);
+            Swipe(phone, Solution(board)[0]);
+            Tap(phone, Pause);
+            Tap(phone, "Retry");
+            Assert.False(model.PanelPauseVisible);
+            Assert.Empty(board.combos);
+            Assert.Equal(8, board.GetRemainingTargetsToDo());
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void ATapOnAUsedTargetFlashesItAndItsPair()
+        {
+            var phone = StartAfterTutorial();
+            Board board = Board(phone);
+            Combo pair = Solution(board)[0];
+            Swipe(phone, pair);
+            int used = board.GetTargetIndex(board.GetComboSum(pair));
+            int unused = used == 0 ? 1 : 0;
+
+            phone.Tap(50 + 100 * (unused % 4), 732 + 40 * (unused / 4), 300);
+            Assert.Equal(-1, board.errorTarget);
+
+            phone.Tap(50 + 100 * (used % 4), 732 + 40 * (used / 4), 300);
+            Assert.Equal(used, board.errorTarget);
+            Assert.True(pair.EqualCombo(board.errorCombo));
+            phone.Settle();
+            Assert.Equal(-1, board.errorTarget);
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void LevelsPanelListsDoneLevelsTheNextOneTheLockedAndTheShopRanges()
+        {
+            var phone = StartAfterTutorial();
+            Solve(phone);
+            Tap(phone, "Change game difficulty");
+            Model model = Model(phone);
+
+            Assert.True(model.PanelLevelsVisible);
+            foreach (string text in new[] { "4x4 : Beginner", "1", "2", "Play", "3-100", "Locked", "101-1000", "Shop", "5x5", "9x9" })
+            {
+                Assert.Contains(text, phone.Texts());
+            }
+            Assert.True(model.LevelsData[0].Star3Visible);
+            Assert.False(model.LevelsData[0].ReplayVisible);
+            Assert.Equal("done", model.LevelsData[0].ImageSource);
+
+            Tap(phone, "3-100");
+            Assert.False(model.PanelShopVisible);
+            Tap(phone, "101-1000");
+            Assert.True(model.PanelShopVisible);
+            phone.Back();
+            Assert.False(model.PanelShopVisible);
+
+            Tap(phone, "7x7");
+            Assert.Contains("1-1000", phone.Texts());
+            Assert.True(model.PanelShopVisible);
+            phone.Back();
+
+            Tap(phone, "5x5");
+            Tap(phone, "Play");
+            Assert.False(model.PanelLevelsVisible);
+            Assert.Contains("5x5 : N°1 / 100", phone.Texts());
+            phone.Sleep();
+        }
     }
 }
