@@ -737,6 +737,8 @@ namespace Nortaren
                         new RowDefinition { Height = new GridLength(3, GridUnitType.Star) },
                         new RowDefinition { Height = new GridLength(83, GridUnitType.Star) },
                         new RowDefinition { Height = new GridLength(3, GridUnitType.Star) },
+                        new RowDefinition { Height = new GridLength(83, GridUnitType.Star) },
+                        new RowDefinition { Height = new GridLength(3, GridUnitType.Star) },
                         new RowDefinition { Height = new GridLength(83, GridUnitType.Star) }
                 }
             };
@@ -747,7 +749,7 @@ namespace Nortaren
             // row, over the title.
             panelParameters.Children.Add(textParametersTitle, 0, 5, 0, 1);
             panelParameters.Children.Add(buttonBackParameters, 1, 2, 0, 1);
-            // The buttons take the odd rows 1 to 17 and span the full width.
+            // The buttons take the odd rows 1 to 19 and span the full width.
             panelParameters.Children.Add(buttonShopParameters, 0, 5, 1, 2);
             panelParameters.Children.Add(buttonRestorePurchase, 0, 5, 3, 4);
             panelParameters.Children.Add(buttonRateParameters, 0, 5, 5, 6);
@@ -757,6 +759,7 @@ namespace Nortaren
             panelParameters.Children.Add(buttonSleepingMode, 0, 5, 13, 14);
             panelParameters.Children.Add(buttonNotifications, 0, 5, 15, 16);
             panelParameters.Children.Add(buttonTutorial, 0, 5, 17, 18);
+            panelParameters.Children.Add(buttonSumba, 0, 5, 19, 20);
         }
 
 

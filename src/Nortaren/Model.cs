@@ -821,13 +821,13 @@ namespace Nortaren
             {
                 PanelRateVisible = false;
             }
-            else if (PanelParametersVisible)
-            {
-                OnButtonBackParameters();
-            }
             else if (PanelShopVisible)
             {
                 PanelShopVisible = false;
+            }
+            else if (PanelParametersVisible)
+            {
+                OnButtonBackParameters();
             }
             else if (PanelLevelsVisible)
             {

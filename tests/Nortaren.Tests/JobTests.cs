@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Nortaren;
 using SkiaSharp;
@@ -253,6 +256,189 @@ namespace Nortaren.Tests
             Assert.False(model.PanelLevelsVisible);
             Assert.Contains("5x5 : N°1 / 100", phone.Texts());
             phone.Sleep();
+        }
+    
+        [Fact]
+        public void SettingsTogglesThemesTutorialRateAndSumba()
+        {
+            var phone = StartAfterTutorial();
+            Model model = Model(phone);
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(output));
+            try
+            {
+                Tap(phone, Settings);
+                Assert.Contains("SETTINGS", phone.Texts());
+
+                Tap(phone, "Sound effects");
+                Assert.Equal(0, Preferences.Get("sound", 1));
+                Assert.Equal("switch_off", model.ImageSwitchSoundSource);
+                output.GetStringBuilder().Clear();
+                Tap(phone, "Vibrations");
+                Assert.DoesNotContain("[sound]", output.ToString());
+                Assert.Equal("switch_off", model.ImageSwitchVibrationsSource);
+                Tap(phone, "Sound effects");
+                Assert.Contains("[sound] button", output.ToString());
+                Assert.Equal("switch_on", model.ImageSwitchSoundSource);
+
+                Tap(phone, "Screen sleep mode");
+                Assert.Equal(1, Preferences.Get("sleeping_mode", 0));
+                Assert.Contains("[screen] keep on: False", output.ToString());
+                Tap(phone, "Notifications");
+                Assert.Equal(0, Preferences.Get("notifications", 1));
+                Assert.Equal("switch_off", model.ImageSwitchNotificationsSource);
+
+                for (int theme = 2; theme <= 7; theme++)
+                {
+                    Tap(phone, "Change colors");
+                    Assert.Equal(theme == 7 ? 1 : theme, Preferences.Get("themeColors", 1));
+                }
+                Assert.Equal(Constants.COLOR_BLUE, model.ColorSource3);
+
+                Tap(phone, "Install Sumba");
+                Assert.Contains("[open] market://details?id=sumba_package_name", output.ToString());
+                Tap(phone, "Rate");
+                Tap(phone, "RATE", 1);
+                Assert.Contains("[open] market://details?id=package_name", output.ToString());
+                Assert.Equal(1, Preferences.Get("rateYes", 0));
+
+                Tap(phone, "How to play?");
+                Assert.False(model.PanelParametersVisible);
+                Assert.Equal(0, Preferences.Get("currentDifficulty", 1));
+                Assert.Contains("Goal of the game", phone.Texts());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void ShopShowsThePriceAndTheUnpaidStoreGivesNoPremium()
+        {
+            var phone = StartAfterTutorial();
+            Model model = Model(phone);
+            Tap(phone, Settings);
+            Tap(phone, "Full version");
+            Assert.True(model.PanelShopVisible);
+            Assert.Contains("Buy 2,99 €", phone.Texts());
+
+            Tap(phone, "Buy 2,99 €");
+            Assert.Equal(0, Preferences.Get("premium", 0));
+            Assert.True(model.PanelShopVisible);
+            phone.Back();
+
+            Tap(phone, "Restore purchase");
+            Assert.Equal(0, Preferences.Get("premium", 0));
+            Assert.Equal(2, Preferences.Get("remainingHints", 2));
+            phone.Back();
+
+            Tap(phone, Pause);
+            Tap(phone, "7x7");
+            Assert.True(model.PanelShopVisible);
+            phone.Back();
+            Tap(phone, "1-1000");
+            Assert.True(model.PanelShopVisible);
+            Assert.Contains("4x4 : N°1 / 100", phone.Texts());
+
+            Plugin.InAppBilling.InAppBilling.OwnForTest("premium");
+            phone.Back();
+            phone.Back();
+            phone.Back();
+            Tap(phone, Settings);
+            Tap(phone, "Restore purchase");
+            Assert.Equal(1, Preferences.Get("premium", 0));
+            Assert.Equal(22, Preferences.Get("remainingHints", 2));
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void LeavingSavesTheBoardAndTheNextStartResumesItPaused()
+        {
+            var phone = StartAfterTutorial();
+            Combo pair = Solution(Board(phone))[0];
+            Swipe(phone, pair);
+            phone.Wait(2100);
+            phone.Sleep();
+
+            var again = new Phone.Phone();
+            Model model = Model(again);
+            Assert.True(model.PanelPauseVisible);
+            Assert.True(Board(again).IsSameCombo(pair));
+            Assert.Contains("4x4 : N°1 / 100", again.Texts());
+            Tap(again, "Resume");
+            again.Wait(600);
+            Assert.StartsWith("00:0", model.TextTimerSource);
+            Assert.NotEqual("00:00", model.TextTimerSource);
+            Assert.NotEqual("00:01", model.TextTimerSource);
+            Assert.Contains("\"plays\":1", Preferences.Get("games", ""));
+            again.Sleep();
+        }
+
+        [Fact]
+        public void BackClosesTheTopPanelResumesAPauseAndGoesOnFromAWin()
+        {
+            var phone = StartAfterTutorial();
+            Model model = Model(phone);
+            Tap(phone, Settings);
+            phone.Back();
+            Assert.False(model.PanelParametersVisible);
+
+            Tap(phone, Pause);
+            phone.Back();
+            Assert.False(model.PanelPauseVisible);
+
+            Solve(phone);
+            Assert.True(model.PanelWonVisible);
+            phone.Back();
+            Assert.False(model.PanelWonVisible);
+            Assert.Contains("4x4 : N°2 / 100", phone.Texts());
+            phone.Sleep();
+        }
+
+        [Fact]
+        public void TextSizesFollowTheScreenSize()
+        {
+            var large = StartAfterTutorial();
+            Assert.Equal(20, Model(large).TextSizeMedium);
+            Assert.Contains(large.Find<Xamarin.Forms.Label>(), label => label.Text == "4x4 : N°1 / 100" && label.FontSize == 24);
+            large.Sleep();
+
+            var small = new Phone.Phone(300, 500);
+            Assert.Equal(15, Model(small).TextSizeMedium);
+            Assert.Contains(small.Find<Xamarin.Forms.Label>(), label => label.Text == "4x4 : N°1 / 100" && label.FontSize == 18);
+            small.Sleep();
+        }
+
+        [Fact]
+        public void TextsAreInTheDeviceLanguage()
+        {
+            Assert.Contains("But du jeu", RunPhone("fr_FR.UTF-8"));
+            Assert.Contains("Goal of the game", RunPhone("de_DE.UTF-8"));
+        }
+
+        /// <summary>
+        /// Starts the phone program on an empty data folder in the given locale and quits it.
+        /// </summary>
+        static string RunPhone(string locale)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Phone.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            start.Environment["LANG"] = locale;
+            start.Environment["LC_ALL"] = locale;
+            start.Environment["XDG_DATA_HOME"] = Path.Combine(Path.GetTempPath(), "nortaren-tests", Guid.NewGuid().ToString("N"));
+            using (Process phone = Process.Start(start))
+            {
+                phone.StandardInput.WriteLine("quit");
+                string output = phone.StandardOutput.ReadToEnd();
+                phone.WaitForExit();
+                return output;
+            }
         }
     }
 }

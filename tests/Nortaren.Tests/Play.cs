@@ -63,11 +63,12 @@ namespace Nortaren.Tests
         }
 
         /// <summary>
-        /// Taps the middle of the first visible text that starts with the given words.
+        /// Taps the middle of the visible text that starts with the given words, the first from
+        /// the top or the one at the index given.
         /// </summary>
-        public static void Tap(Phone.Phone phone, string text)
+        public static void Tap(Phone.Phone phone, string text, int index = 0)
         {
-            var placed = phone.PlacedTexts().First(t => t.Value.StartsWith(text, StringComparison.Ordinal));
+            var placed = phone.PlacedTexts().Where(t => t.Value.StartsWith(text, StringComparison.Ordinal)).ElementAt(index);
             phone.Tap(placed.Key.X, placed.Key.Y);
         }
 
