@@ -186,16 +186,19 @@ namespace Android.OS
                 Action next;
                 lock (sync)
                 {
-                    while (queue.Count == 0 || queue[0].Key > DateTime.UtcNow)
+                    while (true)
                     {
                         if (queue.Count == 0)
                         {
                             Monitor.Wait(sync);
+                            continue;
                         }
-                        else
+                        TimeSpan untilDue = queue[0].Key - DateTime.UtcNow;
+                        if (untilDue <= TimeSpan.Zero)
                         {
-                            Monitor.Wait(sync, queue[0].Key - DateTime.UtcNow);
+                            break;
                         }
+                        Monitor.Wait(sync, untilDue);
                     }
                     next = queue[0].Value;
                     queue.RemoveAt(0);

@@ -20,8 +20,9 @@ namespace Nortaren.Tests
 
             Assert.Contains("Goal of the game", phone.Texts());
             Assert.Contains("--:--", phone.Texts());
-            SKImage board = BoardImage(phone);
-            using (var bitmap = SKBitmap.FromImage(board))
+            string folder = Path.Combine(Path.GetTempPath(), "nortaren-tests", Guid.NewGuid().ToString("N"));
+            Assert.Contains(Path.Combine(folder, "BoardView.png"), phone.WritePngs(folder));
+            using (var bitmap = SKBitmap.Decode(Path.Combine(folder, "BoardView.png")))
             {
                 Assert.True(bitmap.Pixels.Distinct().Count() > 2, "the board image is blank");
             }
