@@ -185,12 +185,12 @@ namespace Phone
         }
 
         /// <summary>
-        /// Lets the main loop run until nothing is due in the next 1.5 s (at most 10 s), so that
-        /// animations and short delays have played.
+        /// Lets the main loop run until nothing is due in the next 1.5 s (at most 3 s, as an
+        /// endless animation never ends), so that animations and short delays have played.
         /// </summary>
         public void Settle()
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(10);
+            DateTime end = DateTime.UtcNow.AddSeconds(3);
             int quiet = 0;
             while (quiet < 3 && DateTime.UtcNow < end)
             {

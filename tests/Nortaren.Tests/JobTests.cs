@@ -128,7 +128,7 @@ namespace Nortaren.Tests
             Tap(phone, Hint);
             Assert.Single(board.combos);
             Assert.Equal(1, Preferences.Get("remainingHints", 2));
-            Assert.Contains(" (+20)", phone.Texts().Concat(new[] { Model(phone).TextTimerMalusSource }));
+            Assert.True(string.CompareOrdinal(Model(phone).TextTimerSource, "00:20") >= 0);
 
             Tap(phone, Hint);
             Assert.Equal(2, board.combos.Count);
@@ -167,6 +167,8 @@ namespace Nortaren.Tests
             Assert.DoesNotContain("\"recordTime\":0", Preferences.Get("games", ""));
             Assert.Equal(4, Preferences.Get("gamesWon", 0));
             Assert.True(model.PanelRateVisible);
+            phone.Back();
+            Assert.Contains("[share] Share: *Nortaren* is a great puzzle game!", Output(() => Tap(phone, "Share")));
             phone.Sleep();
         }
 
@@ -264,55 +266,39 @@ namespace Nortaren.Tests
         {
             var phone = StartAfterTutorial();
             Model model = Model(phone);
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(TextWriter.Synchronized(output));
-            try
+            Tap(phone, Settings);
+            Assert.Contains("SETTINGS", phone.Texts());
+
+            Tap(phone, "Sound effects");
+            Assert.Equal(0, Preferences.Get("sound", 1));
+            Assert.Equal("switch_off", model.ImageSwitchSoundSource);
+            Assert.DoesNotContain("[sound]", Output(() => Tap(phone, "Vibrations")));
+            Assert.Equal("switch_off", model.ImageSwitchVibrationsSource);
+            Assert.Contains("[sound] button", Output(() => Tap(phone, "Sound effects")));
+            Assert.Equal("switch_on", model.ImageSwitchSoundSource);
+
+            Assert.Contains("[screen] keep on: False", Output(() => Tap(phone, "Screen sleep mode")));
+            Assert.Equal(1, Preferences.Get("sleeping_mode", 0));
+            Tap(phone, "Notifications");
+            Assert.Equal(0, Preferences.Get("notifications", 1));
+            Assert.Equal("switch_off", model.ImageSwitchNotificationsSource);
+
+            for (int theme = 2; theme <= 7; theme++)
             {
-                Tap(phone, Settings);
-                Assert.Contains("SETTINGS", phone.Texts());
-
-                Tap(phone, "Sound effects");
-                Assert.Equal(0, Preferences.Get("sound", 1));
-                Assert.Equal("switch_off", model.ImageSwitchSoundSource);
-                output.GetStringBuilder().Clear();
-                Tap(phone, "Vibrations");
-                Assert.DoesNotContain("[sound]", output.ToString());
-                Assert.Equal("switch_off", model.ImageSwitchVibrationsSource);
-                Tap(phone, "Sound effects");
-                Assert.Contains("[sound] button", output.ToString());
-                Assert.Equal("switch_on", model.ImageSwitchSoundSource);
-
-                Tap(phone, "Screen sleep mode");
-                Assert.Equal(1, Preferences.Get("sleeping_mode", 0));
-                Assert.Contains("[screen] keep on: False", output.ToString());
-                Tap(phone, "Notifications");
-                Assert.Equal(0, Preferences.Get("notifications", 1));
-                Assert.Equal("switch_off", model.ImageSwitchNotificationsSource);
-
-                for (int theme = 2; theme <= 7; theme++)
-                {
-                    Tap(phone, "Change colors");
-                    Assert.Equal(theme == 7 ? 1 : theme, Preferences.Get("themeColors", 1));
-                }
-                Assert.Equal(Constants.COLOR_BLUE, model.ColorSource3);
-
-                Tap(phone, "Install Sumba");
-                Assert.Contains("[open] market://details?id=sumba_package_name", output.ToString());
-                Tap(phone, "Rate");
-                Tap(phone, "RATE", 1);
-                Assert.Contains("[open] market://details?id=package_name", output.ToString());
-                Assert.Equal(1, Preferences.Get("rateYes", 0));
-
-                Tap(phone, "How to play?");
-                Assert.False(model.PanelParametersVisible);
-                Assert.Equal(0, Preferences.Get("currentDifficulty", 1));
-                Assert.Contains("Goal of the game", phone.Texts());
+                Tap(phone, "Change colors");
+                Assert.Equal(theme == 7 ? 1 : theme, Preferences.Get("themeColors", 1));
             }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            Assert.Equal(Constants.COLOR_BLUE, model.ColorSource3);
+
+            Assert.Contains("[open] market://details?id=sumba_package_name", Output(() => Tap(phone, "Install Sumba")));
+            Tap(phone, "Rate");
+            Assert.Contains("[open] market://details?id=package_name", Output(() => Tap(phone, "RATE", 1)));
+            Assert.Equal(1, Preferences.Get("rateYes", 0));
+
+            Tap(phone, "How to play?");
+            Assert.False(model.PanelParametersVisible);
+            Assert.Equal(0, Preferences.Get("currentDifficulty", 1));
+            Assert.Contains("Goal of the game", phone.Texts());
             phone.Sleep();
         }
 

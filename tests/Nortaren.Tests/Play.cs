@@ -166,6 +166,25 @@ namespace Nortaren.Tests
             return null;
         }
 
+        /// <summary>
+        /// What the device printed while the action ran: sounds, links, shares.
+        /// </summary>
+        public static string Output(Action action)
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(output));
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public static bool Sees(Phone.Phone phone, string text)
         {
             return phone.Texts().Any(t => t.Contains(text));
