@@ -24,6 +24,7 @@ namespace Phone
         readonly Dictionary<CollectionView, double> listScrolls = new Dictionary<CollectionView, double>();
         readonly Dictionary<CollectionView, int> listScrollRequests = new Dictionary<CollectionView, int>();
         readonly Dictionary<object, View> listItemViews = new Dictionary<object, View>();
+        readonly Dictionary<View, CollectionView> itemLists = new Dictionary<View, CollectionView>();
 
         public double ScreenWidth { get; }
         public double ScreenHeight { get; }
@@ -307,25 +308,13 @@ namespace Phone
                     topmost = element;
                     topmostOrigin = bounds.Location;
                 }
-                else if (element.Parent == null && element.BindingContext != null && element is View view && FindList(view) is CollectionView list)
+                else if (element is View view && itemLists.TryGetValue(view, out CollectionView list))
                 {
-                    topmost = new KeyValuePair<CollectionView, object>(list, element.BindingContext);
+                    topmost = new KeyValuePair<CollectionView, object>(list, view.BindingContext);
                 }
             });
             origin = topmostOrigin;
             return topmost;
-        }
-
-        CollectionView FindList(View itemView)
-        {
-            foreach (var list in listScrolls.Keys)
-            {
-                if (list.ItemsSource is IEnumerable items && items.Cast<object>().Contains(itemView.BindingContext) && listItemViews.TryGetValue(itemView.BindingContext, out View view) && view == itemView)
-                {
-                    return list;
-                }
-            }
-            return null;
         }
 
         /// <summary>
@@ -392,6 +381,7 @@ namespace Phone
                 }
                 view.BindingContext = item;
                 listItemViews[item] = view;
+                itemLists[view] = list;
             }
             return view;
         }
