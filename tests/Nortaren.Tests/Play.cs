@@ -21,7 +21,6 @@ namespace Nortaren.Tests
         public static readonly Point Settings = new Point(360, 44);
         public static readonly Point Undo = new Point(56, 584);
         public static readonly Point Redo = new Point(152, 584);
-        public static readonly Point Goal = new Point(248, 584);
         public static readonly Point Hint = new Point(344, 584);
 
         /// <summary>
@@ -183,11 +182,6 @@ namespace Nortaren.Tests
                 Console.SetOut(console);
             }
             return output.ToString();
-        }
-
-        public static bool Sees(Phone.Phone phone, string text)
-        {
-            return phone.Texts().Any(t => t.Contains(text));
         }
 
         public static SKImage BoardImage(Phone.Phone phone)
