@@ -20,6 +20,11 @@ namespace Phone
 {
     public sealed class Phone
     {
+        /// <summary>
+        /// A list item's height where its view asks for none.
+        /// </summary>
+        const double ListItemHeight = 70;
+
         readonly Looper looper = Looper.MainLooper;
         readonly Dictionary<CollectionView, double> listScrolls = new Dictionary<CollectionView, double>();
         readonly Dictionary<CollectionView, int> listScrollRequests = new Dictionary<CollectionView, int>();
@@ -41,12 +46,7 @@ namespace Phone
                 var activity = (FormsAppCompatActivity)Activator.CreateInstance(launcher);
                 activity.PerformCreate(null);
                 App = activity.FormsApplication;
-                // As renderers are made for each view, every view takes part in layout.
-                foreach (var view in Find<VisualElement>())
-                {
-                    view.IsPlatformEnabled = true;
-                }
-                App.MainPage.DescendantAdded += (sender, e) => EnablePlatform(e.Element);
+                EnablePlatform(App.MainPage);
                 App.MainPage.Layout(new Rectangle(0, 0, screenWidth, screenHeight));
                 foreach (var list in Find<CollectionView>())
                 {
@@ -58,12 +58,24 @@ namespace Phone
             Settle();
         }
 
-        static void EnablePlatform(Element element)
+        /// <summary>
+        /// As renderers are made for each view, every view of the tree takes part in layout, now
+        /// and when it is added later.
+        /// </summary>
+        static void EnablePlatform(Element root)
         {
-            if (element is VisualElement view)
+            void Enable(Element element)
             {
-                view.IsPlatformEnabled = true;
+                if (element is VisualElement view)
+                {
+                    view.IsPlatformEnabled = true;
+                }
             }
+            foreach (Element element in root.Descendants().Prepend(root))
+            {
+                Enable(element);
+            }
+            root.DescendantAdded += (sender, e) => Enable(e.Element);
         }
 
         /// <summary>
@@ -357,7 +369,7 @@ namespace Phone
                 foreach (object item in items)
                 {
                     View view = ItemView(list, item);
-                    double height = view.HeightRequest > 0 ? view.HeightRequest : 70;
+                    double height = view.HeightRequest > 0 ? view.HeightRequest : ListItemHeight;
                     if (top + height > 0 && top < list.Height)
                     {
                         view.Layout(new Rectangle(0, top, list.Width, height));
@@ -373,12 +385,7 @@ namespace Phone
             if (!listItemViews.TryGetValue(item, out View view))
             {
                 view = (View)list.ItemTemplate.CreateContent();
-                view.DescendantAdded += (sender, e) => EnablePlatform(e.Element);
-                view.IsPlatformEnabled = true;
-                foreach (Element child in view.Descendants())
-                {
-                    EnablePlatform(child);
-                }
+                EnablePlatform(view);
                 view.BindingContext = item;
                 listItemViews[item] = view;
                 itemLists[view] = list;
@@ -392,7 +399,7 @@ namespace Phone
         /// </summary>
         void ScrollTo(CollectionView list, int index)
         {
-            double itemHeight = 70;
+            double itemHeight = ListItemHeight;
             double top = index * itemHeight;
             double scroll = listScrolls[list];
             if (top < scroll)

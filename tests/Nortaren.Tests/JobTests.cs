@@ -20,7 +20,7 @@ namespace Nortaren.Tests
 
             Assert.Contains("Goal of the game", phone.Texts());
             Assert.Contains("--:--", phone.Texts());
-            string folder = Path.Combine(Path.GetTempPath(), "nortaren-tests", Guid.NewGuid().ToString("N"));
+            string folder = NewFolder();
             Assert.Contains(Path.Combine(folder, "BoardView.png"), phone.WritePngs(folder));
             using (var bitmap = SKBitmap.Decode(Path.Combine(folder, "BoardView.png")))
             {
@@ -418,7 +418,7 @@ namespace Nortaren.Tests
             };
             start.Environment["LANG"] = locale;
             start.Environment["LC_ALL"] = locale;
-            start.Environment["XDG_DATA_HOME"] = Path.Combine(Path.GetTempPath(), "nortaren-tests", Guid.NewGuid().ToString("N"));
+            start.Environment["XDG_DATA_HOME"] = NewFolder();
             using (Process phone = Process.Start(start))
             {
                 phone.StandardInput.WriteLine("quit");

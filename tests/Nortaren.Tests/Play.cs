@@ -28,7 +28,7 @@ namespace Nortaren.Tests
         /// </summary>
         public static Phone.Phone Start(params (string key, int value)[] kept)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "nortaren-tests", Guid.NewGuid().ToString("N"));
+            string folder = NewFolder();
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
             foreach (var (key, value) in kept)
@@ -36,6 +36,14 @@ namespace Nortaren.Tests
                 Preferences.Set(key, value);
             }
             return new Phone.Phone();
+        }
+
+        /// <summary>
+        /// A new folder's path under the temporary folder.
+        /// </summary>
+        public static string NewFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "nortaren-tests", Guid.NewGuid().ToString("N"));
         }
 
         /// <summary>
