@@ -133,8 +133,8 @@ namespace Phone
         }
 
         /// <summary>
-        /// Pressed at the start, moved in ten steps, released at the end, on the canvas under the
-        /// start. A wait that is not negative replaces the settling.
+        /// Pressed at the start, moved in ten steps, released at the end, when the topmost view
+        /// under the start is a canvas. A wait that is not negative replaces the settling.
         /// </summary>
         public void Swipe(double x1, double y1, double x2, double y2, int wait = -1)
         {
@@ -303,30 +303,31 @@ namespace Phone
         }
 
         /// <summary>
-        /// The last button, canvas or list item in drawing order that is visible under the point.
+        /// The last visible view in drawing order under the point, as Android hands it the touch:
+        /// a button, a canvas or a list item (for any view inside that item), or null when another
+        /// view covers the point.
         /// </summary>
         object TopmostAt(double x, double y, out Point origin)
         {
-            object topmost = null;
+            Element topmost = null;
             Point topmostOrigin = Point.Zero;
             Visit((element, bounds) =>
             {
-                if (!bounds.Contains(x, y))
-                {
-                    return;
-                }
-                if (element is Button || element is SKCanvasView)
+                if (element is View && bounds.Contains(x, y))
                 {
                     topmost = element;
                     topmostOrigin = bounds.Location;
                 }
-                else if (element is View view && itemLists.TryGetValue(view, out CollectionView list))
-                {
-                    topmost = new KeyValuePair<CollectionView, object>(list, view.BindingContext);
-                }
             });
             origin = topmostOrigin;
-            return topmost;
+            for (Element element = topmost; element != null; element = element.Parent)
+            {
+                if (element is View view && itemLists.TryGetValue(view, out CollectionView list))
+                {
+                    return new KeyValuePair<CollectionView, object>(list, view.BindingContext);
+                }
+            }
+            return topmost is Button || topmost is SKCanvasView ? topmost : null;
         }
 
         /// <summary>

@@ -185,8 +185,12 @@ namespace Nortaren.Tests
             }
             Model model = Model(phone);
 
+            Board board = Board(phone);
             Tap(phone, Pause);
             Assert.True(model.PanelPauseVisible);
+            Solve(phone);
+            Assert.Empty(board.combos);
+            Assert.Equal(8, board.GetRemainingTargetsToDo());
             string time = model.TextTimerSource;
             phone.Wait(1500);
             Assert.Equal(time, model.TextTimerSource);
@@ -194,7 +198,6 @@ namespace Nortaren.Tests
             phone.Wait(1500);
             Assert.NotEqual(time, model.TextTimerSource);
 
-            Board board = Board(phone);
             Swipe(phone, Solution(board)[0]);
             Tap(phone, Pause);
             Tap(phone, "Retry");
