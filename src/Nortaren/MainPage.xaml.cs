@@ -707,8 +707,8 @@ namespace Nortaren
                     imageWidth: 15, imageHeight: 66, imageTextSpace: 5,
                     colorImage: false, soundButton: true, imageRightSource: "", imageTopPosition: false, textSize: 3);
             
-            // The column stars add up to 100. The rows are a 140-star title row, then nine 83-star
-            // button rows separated by 3-star gaps, 911 stars in all.
+            // The column stars add up to 100. The rows are a 140-star title row, then ten 83-star
+            // button rows separated by 3-star gaps, 997 stars in all.
             panelParameters = new MyXamarinFunctions.MyGrid(backgroundColor: "ColorSource3", visible: "PanelParametersVisible")
             {
                 ColumnDefinitions = new ColumnDefinitionCollection {

@@ -2994,7 +2994,7 @@ namespace Nortaren
                 LevelsData[doneLevels].ImageSource = "play";
                 LevelsData[doneLevels].NumberSource = (doneLevels + 1).ToString();
                 LevelsData[doneLevels].RecordTimeSource = Lang.Get.Play;
-                if (games[selectedDifficulty - 1].Count == 0 || (doneLevels < games[selectedDifficulty - 1].Count && games[selectedDifficulty - 1][doneLevels].plays <= 1))
+                if (doneLevels >= games[selectedDifficulty - 1].Count || games[selectedDifficulty - 1][doneLevels].plays <= 1)
                 {
                     LevelsData[doneLevels].ReplayVisible = false;
                 }

@@ -10,7 +10,7 @@ namespace Xamarin.Essentials
 {
     /// <summary>
     /// Key-value settings kept in "Nortaren/preferences.txt" under the user's local application
-    /// data folder, one "key, type, value" line each; safe to call from any thread.
+    /// data folder, one line each with the key, a tab and the value; safe to call from any thread.
     /// </summary>
     public static class Preferences
     {

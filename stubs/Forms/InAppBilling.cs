@@ -1,6 +1,6 @@
 // Stand-in for Plugin.InAppBilling: a store that knows the product "premium" and its price, and
 // answers unpaid. A purchase comes back cancelled (null) and a restore finds nothing, unless a
-// test's own call to OwnForTest has made a product owned.
+// test's own call to OwnForTest has made a product owned (until its ForgetForTest).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -64,6 +64,14 @@ namespace Plugin.InAppBilling
         public static void OwnForTest(string productId)
         {
             owned.Add(productId);
+        }
+
+        /// <summary>
+        /// For tests only: ends what OwnForTest made owned, so that no later test finds it bought.
+        /// </summary>
+        public static void ForgetForTest(string productId)
+        {
+            owned.Remove(productId);
         }
 
         public Task<bool> ConnectAsync(ItemType itemType)

@@ -244,6 +244,8 @@ namespace Nortaren.Tests
             Assert.True(model.LevelsData[0].Star3Visible);
             Assert.False(model.LevelsData[0].ReplayVisible);
             Assert.Equal("done", model.LevelsData[0].ImageSource);
+            Assert.Equal("play", model.LevelsData[1].ImageSource);
+            Assert.False(model.LevelsData[1].ReplayVisible);
 
             Tap(phone, "3-100");
             Assert.False(model.PanelShopVisible);
@@ -334,14 +336,21 @@ namespace Nortaren.Tests
             Assert.Contains("4x4 : N°1 / 100", phone.Texts());
 
             Plugin.InAppBilling.InAppBilling.OwnForTest("premium");
-            phone.Back();
-            phone.Back();
-            phone.Back();
-            Tap(phone, Settings);
-            Tap(phone, "Restore purchase");
-            Assert.Equal(1, Preferences.Get("premium", 0));
-            Assert.Equal(22, Preferences.Get("remainingHints", 2));
-            phone.Sleep();
+            try
+            {
+                phone.Back();
+                phone.Back();
+                phone.Back();
+                Tap(phone, Settings);
+                Tap(phone, "Restore purchase");
+                Assert.Equal(1, Preferences.Get("premium", 0));
+                Assert.Equal(22, Preferences.Get("remainingHints", 2));
+                phone.Sleep();
+            }
+            finally
+            {
+                Plugin.InAppBilling.InAppBilling.ForgetForTest("premium");
+            }
         }
 
         [Fact]
