@@ -982,14 +982,9 @@ namespace Nortaren
         public ICommand ButtonDifficulty5Command { get; private set; }
 
         public ICommand ButtonDifficulty6Command { get; private set; }
-        /// <summary>
-        /// Level 1 becomes the current level as soon as a size tab is picked, before any level is
-        /// chosen.
-        /// </summary>
         void OnButtonDifficulty(int difficulty)
         {
             selectedDifficulty = difficulty;
-            SetCurrentLevel(1);
             ViewPanelLevels();
         }
 

@@ -204,6 +204,18 @@ namespace Nortaren.Tests
             Assert.False(model.PanelPauseVisible);
             Assert.Empty(board.combos);
             Assert.Equal(8, board.GetRemainingTargetsToDo());
+
+            Tap(phone, Pause);
+            Tap(phone, "5x5");
+            Assert.True(model.PanelLevelsVisible);
+            phone.Back();
+            phone.Back();
+            Solve(phone);
+            Tap(phone, "Change game difficulty");
+            Assert.Equal("done", model.LevelsData[1].ImageSource);
+            phone.Back();
+            Tap(phone, "Next board 4x4");
+            Assert.Contains("4x4 : N°3 / 100", phone.Texts());
             phone.Sleep();
         }
 
