@@ -245,6 +245,8 @@ namespace MyXamarinFunctions
             {
                 if(image != null)
                     image.SetBinding (MyImage.TintColorProperty, new Binding (deactivatedContentColor));
+                if(text != null)
+                    text.SetBinding (Label.TextColorProperty, new Binding (deactivatedContentColor));
             }
             //Color Background
             if(deactivatedBackgroundColor != "")

@@ -63,14 +63,12 @@ namespace MyXamarinFunctions
         }
         public async void ShowFromTop() //View slide in screen from the top
         {
-            // The vertical offset uses the page width, not its height, so on a tall screen the
-            // view may start partly on screen.
-            await this.TranslateTo(0, -Application.Current.MainPage.Width, 0);
+            await this.TranslateTo(0, -Application.Current.MainPage.Height, 0);
             await this.TranslateTo(0, 0, 200, Easing.Linear);
         }
         public async void ShowFromBottom() //View slide in screen from the bottom
         {
-            await this.TranslateTo(0, Application.Current.MainPage.Width, 0);
+            await this.TranslateTo(0, Application.Current.MainPage.Height, 0);
             await this.TranslateTo(0, 0, 200, Easing.Linear);
         }
         public async void BounceFromUp() //View slide in screen with bounce from the top

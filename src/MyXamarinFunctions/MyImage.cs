@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using FFImageLoading.Forms;
@@ -57,9 +58,9 @@ namespace MyXamarinFunctions
             while (true)
             {
 
-                // Busy-waits while hidden; a loop on the UI thread blocks it, so this must only
-                // start while the image is visible.
-                while (!IsVisible) { }
+                // Waits while hidden, checking every 100 ms, so the UI thread stays free to show
+                // the image again.
+                while (!IsVisible) { await Task.Delay(100); }
 
                 for (int j = 1; j < 7; j++)
                 {
@@ -76,7 +77,7 @@ namespace MyXamarinFunctions
         {
             while (true)
             {
-                while (!IsVisible) { }
+                while (!IsVisible) { await Task.Delay(100); }
 
 
                 // Scale goes from 0.6 to 1.5 in 140 ms steps; setting j to 0 at the end makes it

@@ -30,9 +30,8 @@ namespace MyXamarinFunctions
             }
             else
             {
-                // The span since startTime is counted even while paused, since running is not
-                // checked here.
-                return countDownTime - (DateTime.Now - startTime).TotalMilliseconds - elapsedTime <= 0;
+                // Paused time does not count, as in GetElapsedTimeInMilliseconds.
+                return countDownTime - GetElapsedTimeInMilliseconds() <= 0;
             }
         }
         public int GetElapsedTimeInMilliseconds()
