@@ -285,9 +285,9 @@ namespace Nortaren
                 // 2^32 sequences are too many to enumerate, so random sequences are drawn instead.
                 // The loop ends only after 200 of them have produced a complete filling.
                 case 32:
+                    Random rng = new Random();
                     do
                     {
-                        Random rng = new Random();
                         // Random.Next has an exclusive upper bound, so the + 1 is what lets
                         // endPiece itself be drawn.
                         if (CheckCombo32(rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1),
@@ -305,9 +305,9 @@ namespace Nortaren
 
                 // Same random sampling as case 32, here with 40 pieces.
                 case 40:
+                    rng = new Random();
                     do
                     {
-                        Random rng = new Random();
                         if (CheckCombo40(rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1),
                             rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1),
                             rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1), rng.Next(startPiece, endPiece + 1),
@@ -378,7 +378,7 @@ namespace Nortaren
                     cells += "-1,";
                 }
             }
-            cells += array[array.Length - 1].ToString() + "." + nbPieces[array[array.Length - 1] - 1].ToString();
+            cells += array[array.Length - 1].ToString() + "." + (nbPieces[array[array.Length - 1] - 1] + 1).ToString();
             return cells;
         }
 
@@ -498,9 +498,9 @@ namespace Nortaren
         private bool CheckCombo12(int p1, int p2, int p3, int p4, int p5, int p6, int p7, int p8, int p9, int p10, int p11, int p12)
         {
             int[] cells = new int[gridSizeX * gridSizeY];
-            // The cell is marked -1 before any piece is placed, so GetNextFreePosition skips it.
-            // On a 5x5 board, index 12 is the centre cell.
-            cells[12] = -1;
+            // On an odd cell count the cell is marked -1 before any piece is placed, so
+            // GetNextFreePosition skips it. On a 5x5 board, index 12 is the centre cell.
+            if (cells.Length % 2 == 1) cells[12] = -1;
             if (p1 == 3) return false;
             cells = AddPiece(p1, cells, 1);
             if (cells == null) return false;
@@ -625,8 +625,8 @@ namespace Nortaren
             int[] cells = new int[gridSizeX * gridSizeY];
 
             // On a 7x7 board, index 24 is the centre cell. It is marked before placing pieces so
-            // it stays uncovered.
-            cells[24] = -1;
+            // it stays uncovered; an even cell count has no such cell.
+            if (cells.Length % 2 == 1) cells[24] = -1;
             if (p1 == 3) return false;
             cells = AddPiece(p1, cells, 1);
             if (cells == null) return false;
@@ -829,8 +829,8 @@ namespace Nortaren
         {
             int[] cells = new int[gridSizeX * gridSizeY];
             // On a 9x9 board, index 40 is the centre cell. It is marked before placing pieces so
-            // it stays uncovered.
-            cells[40] = -1;
+            // it stays uncovered; an even cell count has no such cell.
+            if (cells.Length % 2 == 1) cells[40] = -1;
             if (p1 == 3) return false;
             cells = AddPiece(p1, cells, 1);
             if (cells == null) return false;

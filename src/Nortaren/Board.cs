@@ -234,28 +234,28 @@ namespace Nortaren
             {
                 case 4:
                     // Next excludes its upper bound, so the index drawn is between 0 and Length -
-                    // 2.
-                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_4.Length - 1);
+                    // 1.
+                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_4.Length);
                     boardFormat = ConstantCombosFormat.COMBOS_FORMAT_4[index];
                     break;
                 case 5:
-                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_5.Length - 1);
+                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_5.Length);
                     boardFormat = ConstantCombosFormat.COMBOS_FORMAT_5[index];
                     break;
                 case 6:
-                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_6.Length - 1);
+                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_6.Length);
                     boardFormat = ConstantCombosFormat.COMBOS_FORMAT_6[index];
                     break;
                 case 7:
-                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_7.Length - 1);
+                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_7.Length);
                     boardFormat = ConstantCombosFormat.COMBOS_FORMAT_7[index];
                     break;
                 case 8:
-                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_8.Length - 1);
+                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_8.Length);
                     boardFormat = ConstantCombosFormat.COMBOS_FORMAT_8[index];
                     break;
                 case 9:
-                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_9.Length - 1);
+                    index = r.Next(0, ConstantCombosFormat.COMBOS_FORMAT_9.Length);
                     boardFormat = ConstantCombosFormat.COMBOS_FORMAT_9[index];
                     break;
             }
@@ -321,7 +321,7 @@ namespace Nortaren
         public bool IsBoardValid()
         {
             // Check board size
-            if (size != 2 && size != 4 && size != 6 && size != 8 && size != 10)
+            if (size != 2 && size != 4 && size != 5 && size != 6 && size != 7 && size != 8 && size != 9 && size != 10)
                 return false;
 
             // Check total in cells
@@ -336,7 +336,9 @@ namespace Nortaren
             int cellsTotal = 0;
             foreach (Cell cell in cells)
             {
-                cellsTotal += cell.value;
+                // The blocked centre of odd sizes holds -1 and takes no part in any pair.
+                if (cell.value != -1)
+                    cellsTotal += cell.value;
             }
 
             int targetsTotal = 0;
@@ -369,6 +371,8 @@ namespace Nortaren
 
             this.combos = new List<Combo>();
             this.blocks = new List<Block>();
+            this.moves = new List<Move>();
+            this.redos = new List<Move>();
         }
 
         // Add lock
@@ -425,7 +429,7 @@ namespace Nortaren
                 {
                     Block horizontal = new Block(i, j, false);
 
-                    if (IsBlockPossible(horizontal))
+                    if (IsBlockPossible(horizontal) && IsBlockAlreadySet(horizontal) == -1)
                     {
                         // A pair whose sum exceeds the largest target can never form a combo, so a
                         // block between these two cells is always correct.
@@ -444,7 +448,7 @@ namespace Nortaren
                 {
                     Block vertical = new Block(i, j, true);
 
-                    if (IsBlockPossible(vertical))
+                    if (IsBlockPossible(vertical) && IsBlockAlreadySet(vertical) == -1)
                     {
                         if (this.cells[i, j].value + this.cells[i + 1, j].value > this.targets[this.targets.Length - 1].value)
                         {
@@ -493,14 +497,19 @@ namespace Nortaren
             int comboIndex = this.GetCombosIndex(cancelCombo);
             if (comboIndex > -1)
             {
+                int comboUsed = this.cells[cancelCombo.i1, cancelCombo.j1].used;
                 this.cells[cancelCombo.i1, cancelCombo.j1].used = 0;
                 this.cells[cancelCombo.i2, cancelCombo.j2].used = 0;
 
-                // The target is found again from the cell values. The target cleared is the first
-                // one whose value equals the sum.
+                // The target is found again from the cell values. Of the copies of that value, the
+                // one that holds the combo's marker is cleared.
                 int targetIndex = this.GetTargetIndex(this.GetComboSum(cancelCombo));
                 if (targetIndex >= 0)
                 {
+                    while (this.targets[targetIndex].used != comboUsed && targetIndex + 1 < this.targets.Length && this.targets[targetIndex + 1].value == this.targets[targetIndex].value)
+                    {
+                        targetIndex++;
+                    }
                     this.targets[targetIndex].used = 0;
                 }
 
@@ -676,6 +685,13 @@ namespace Nortaren
                 int targetIndex = this.GetTargetIndex(this.GetComboSum(combo));
                 if (targetIndex > -1)
                 {
+                    // Copies of a target value sit side by side, and the first free one that
+                    // IsComboPossible found is taken.
+                    while (this.targets[targetIndex].IsUsed())
+                    {
+                        targetIndex++;
+                    }
+
                     // Each combo gets a new marker, one above the highest marker in use. The two
                     // cells and the target share that marker, so a cell's used value tells which
                     // combo it belongs to and 0 means free. With target markers {0, 3, 1}, the
@@ -932,8 +948,12 @@ namespace Nortaren
                         {
                             sum = this.cells[i, j].value + this.cells[i, j + 1].value;
                             targetIndex = this.GetTargetIndex(sum);
-                            // targetIndex is the first target with this value. Placements for
-                            // duplicate target values are all gathered under that first index.
+                            // targetIndex is the first free target with this value. Placements for
+                            // duplicate target values are all gathered under that index.
+                            while (targetIndex >= 0 && targetIndex + 1 < targets.Length && this.targets[targetIndex].IsUsed() && this.targets[targetIndex + 1].value == sum)
+                            {
+                                targetIndex++;
+                            }
                             if (targetIndex >= 0 && targetIndex < targets.Length && !this.targets[targetIndex].IsUsed())
                             {
                                 if (uniqueTarget == -1)
@@ -951,10 +971,14 @@ namespace Nortaren
                         }
 
                         // Bottom combo
-                        if (i < this.size - 1 && this.cells[i + 1, j].used == 0)
+                        if (i < this.size - 1 && !this.cells[i + 1, j].IsUsed())
                         {
                             sum = this.cells[i, j].value + this.cells[i + 1, j].value;
                             targetIndex = this.GetTargetIndex(sum);
+                            while (targetIndex >= 0 && targetIndex + 1 < targets.Length && this.targets[targetIndex].IsUsed() && this.targets[targetIndex + 1].value == sum)
+                            {
+                                targetIndex++;
+                            }
                             if (targetIndex >= 0 && targetIndex < targets.Length && !this.targets[targetIndex].IsUsed())
                             {
                                 if (uniqueTarget == -1)
@@ -1203,8 +1227,8 @@ namespace Nortaren
                     CellsArea cellsArrayFound = new CellsArea(i, j, i + 1, j + 1);
                     if (IsAreaUnused(cellsArrayFound))
                     {
-                        // Both diagonals must hold equal values. Then any way of splitting the
-                        // square gives the same sums, so the top row pairing is as good as any.
+                        // One diagonal of equal values is enough: both ways of splitting the square
+                        // then give the same two sums, so the top row pairing is as good as any.
                         if ((cells[i, j].value == cells[i + 1, j + 1].value) || (cells[i + 1, j].value == cells[i, j + 1].value))
                         {
                             // With at least 7 of the 8 perimeter sides closed, the four cells have

@@ -196,7 +196,12 @@ namespace Nortaren
             offsetWidth = Math.Max(0, ((float) surfaceWidth - size) * 0.5f);
 
             // Paints are rebuilt on every draw so that a colour change through binding shows on
-            // the next paint. Color2 is only used for text, so it gets no fill paint.
+            // the next paint. Color2 is only used for text, so it gets no fill paint. The paints of
+            // the last draw are released first.
+            color1?.Dispose();
+            color3?.Dispose();
+            color4?.Dispose();
+            color5?.Dispose();
             color1 = new SKPaint {Color = Color1.ToSKColor()};
             color3 = new SKPaint {Color = Color3.ToSKColor()};
             color4 = new SKPaint {Color = Color4.ToSKColor()};

@@ -12,7 +12,8 @@ namespace Nortaren
         /// <summary>
         /// The template is chosen by comparing the record-time text with localized words, so the
         /// locked and next states depend on the display language. Any item that is not a LevelData
-        /// throws at the cast.
+        /// throws at the cast. Each template is built once and kept in its property, so cells can
+        /// be recycled.
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
@@ -20,7 +21,7 @@ namespace Nortaren
             // = 100, so each unit is one percent of the row width.
             if (((LevelData)item).RecordTimeSource == Lang.Get.Locked)
             {
-                return new DataTemplate(() =>
+                return LevelLockedTemplate ?? (LevelLockedTemplate = new DataTemplate(() =>
                 {
                     MyGrid cell = new MyGrid("", "")
                     {
@@ -46,7 +47,7 @@ namespace Nortaren
                     new MyImage("imageSource", "", "");
                     new MyText("recordTimeS", "000000", true, "", "", 1, "", true, 3);
                     return cell;
-                });   
+                }));
             }
             else
             {
@@ -54,7 +55,7 @@ namespace Nortaren
                 // finished-level cell with a green bold number.
                 if (((LevelData)item).RecordTimeSource != Lang.Get.Play)
                 {
-                    return new DataTemplate(() =>
+                    return LevelDoneTemplate ?? (LevelDoneTemplate = new DataTemplate(() =>
                     {
                         Grid grid = new Grid
                         {
@@ -76,29 +77,26 @@ namespace Nortaren
                             FontAttributes = FontAttributes.Bold,
                             TextColor = Color.Green
                         };
-                        // The bindings point at "Number" and "RecordTime", while LevelData exposes
-                        // NumberSource and RecordTimeSource, so these names must match whatever
-                        // the binding context actually is.
-                        labelNumber.SetBinding(Label.TextProperty, "Number");
+                        labelNumber.SetBinding(Label.TextProperty, "NumberSource");
                         Label labelTime = new Label()
                         {
                             FontAttributes = FontAttributes.Italic,
                             VerticalOptions = LayoutOptions.End
                         };
-                        labelTime.SetBinding(Label.TextProperty, "RecordTime");
+                        labelTime.SetBinding(Label.TextProperty, "RecordTimeSource");
                         
                         // Both labels go into column 1 and leave column 0 empty; the number sits
                         // on row 0 and the time below it on row 1.
                         grid.Children.Add(labelNumber, 1, 0);
                         grid.Children.Add(labelTime, 1, 1);
                         return grid;
-                    });
+                    }));
                 }
                 else
                 {
                     // This is the next playable level. It has the same layout as the finished cell
                     // but with no green color.
-                    return new DataTemplate(() =>
+                    return LevelNextTemplate ?? (LevelNextTemplate = new DataTemplate(() =>
                     {
                         Grid grid = new Grid
                         {
@@ -119,18 +117,18 @@ namespace Nortaren
                         {
                             FontAttributes = FontAttributes.Bold
                         };
-                        labelNumber.SetBinding(Label.TextProperty, "Number");
+                        labelNumber.SetBinding(Label.TextProperty, "NumberSource");
                         Label labelTime = new Label()
                         {
                             FontAttributes = FontAttributes.Italic,
                             VerticalOptions = LayoutOptions.End
                         };
-                        labelTime.SetBinding(Label.TextProperty, "RecordTime");
+                        labelTime.SetBinding(Label.TextProperty, "RecordTimeSource");
                         
                         grid.Children.Add(labelNumber, 1, 0);
                         grid.Children.Add(labelTime, 1, 1);
                         return grid;
-                    });
+                    }));
                 }
             }
         }

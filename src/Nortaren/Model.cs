@@ -2193,10 +2193,11 @@ namespace Nortaren
                 activeBoard.cells[4, 4].used = 666;
             }
 
+            // tutorialCancelToShow = 1 arms the "no pairs left" popup in PlaySwipe for a tutorial
+            // run only.
+            tutorialCancelToShow = 0;
             if (GetCurrentDifficulty() == 0)
             {
-                // tutorialCancelToShow = 1 arms the "no pairs left" popup in PlaySwipe for this
-                // tutorial run.
                 tutorialCancelToShow = 1;
                 ChangeTutorialState(0);
             }

@@ -97,6 +97,10 @@ namespace Nortaren
             interTargetHeightMargin = targetMargin * targetHeight;
             interTargetWidthMargin = targetMargin * targetWidth;
 
+            // The paints of the last draw are released before new ones are made.
+            color1?.Dispose();
+            color3?.Dispose();
+            color5?.Dispose();
             color1 = new SKPaint
             {
                 Color = Color1.ToSKColor()
@@ -353,7 +357,7 @@ namespace Nortaren
         }
 
         public static readonly BindableProperty RefreshViewProperty =
-            BindableProperty.Create(nameof(RefreshView), typeof(bool), typeof(BoardView), false, validateValue: (_, value) => value != null, propertyChanged: InvalidateSurfaceOnChange);
+            BindableProperty.Create(nameof(RefreshView), typeof(bool), typeof(TargetsView), false, validateValue: (_, value) => value != null, propertyChanged: InvalidateSurfaceOnChange);
         #endregion
     }
 }

@@ -34,6 +34,16 @@ namespace Nortaren.Tests
             Assert.True(board.targets[board.GetTargetIndex(2)].IsUnused());
             Assert.Empty(board.moves);
             Assert.Single(board.redos);
+
+            // Two targets of one value: each pair takes its own copy, and undo frees the copy its
+            // pair took.
+            var twins = new Board(2, new[] { 0, 1, 1, 0 }, new[] { 1, 1 });
+            Assert.True(twins.PlayCombo(new Combo(0, 0, 0, 1)));
+            Assert.Single(twins.GetAllOptionsPerTarget(-1)[1]);
+            Assert.True(twins.PlayCombo(new Combo(1, 0, 1, 1)));
+            Assert.True(twins.IsBoardSolved());
+            twins.CancelLastMove();
+            Assert.Equal(new[] { 1, 0 }, twins.targets.Select(target => target.used));
         }
 
         [Fact]
@@ -89,10 +99,6 @@ namespace Nortaren.Tests
                 {
                     var board = new Board(JsonConvert.DeserializeObject<BoardJson>(json));
                     Assert.Equal(difficulty == 0 ? 4 : difficulty + 3, board.size);
-                    if (board.size % 2 == 1)
-                    {
-                        board.cells[board.size / 2, board.size / 2].used = 666;
-                    }
                     foreach (Combo combo in Play.Solution(board))
                     {
                         board.PlayCombo(combo);
@@ -114,6 +120,7 @@ namespace Nortaren.Tests
             {
                 var board = new Board();
                 board.GenerateBoard(size, 1);
+                Assert.True(board.IsBoardValid());
                 Assert.Equal(Enumerable.Range(1, size * size / 2), board.targets.Select(target => target.value));
                 Assert.Contains(formats[size], format => PairSums(board, format).SequenceEqual(Enumerable.Range(1, size * size / 2)));
             }
