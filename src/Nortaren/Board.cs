@@ -682,16 +682,9 @@ namespace Nortaren
                 // The sum has already passed IsComboPossible, but the index is checked again
                 // before any state changes. A failed lookup therefore leaves the cells, the
                 // targets, combos and moves untouched.
-                int targetIndex = this.GetTargetIndex(this.GetComboSum(combo));
+                int targetIndex = this.GetFreeTargetIndex(this.GetComboSum(combo));
                 if (targetIndex > -1)
                 {
-                    // Copies of a target value sit side by side, and the first free one that
-                    // IsComboPossible found is taken.
-                    while (this.targets[targetIndex].IsUsed())
-                    {
-                        targetIndex++;
-                    }
-
                     // Each combo gets a new marker, one above the highest marker in use. The two
                     // cells and the target share that marker, so a cell's used value tells which
                     // combo it belongs to and 0 means free. With target markers {0, 3, 1}, the
@@ -947,13 +940,9 @@ namespace Nortaren
                         if (j < this.size - 1 && !this.cells[i, j + 1].IsUsed())
                         {
                             sum = this.cells[i, j].value + this.cells[i, j + 1].value;
-                            targetIndex = this.GetTargetIndex(sum);
+                            targetIndex = this.GetFreeTargetIndex(sum);
                             // targetIndex is the first free target with this value. Placements for
                             // duplicate target values are all gathered under that index.
-                            while (targetIndex >= 0 && targetIndex + 1 < targets.Length && this.targets[targetIndex].IsUsed() && this.targets[targetIndex + 1].value == sum)
-                            {
-                                targetIndex++;
-                            }
                             if (targetIndex >= 0 && targetIndex < targets.Length && !this.targets[targetIndex].IsUsed())
                             {
                                 if (uniqueTarget == -1)
@@ -974,11 +963,7 @@ namespace Nortaren
                         if (i < this.size - 1 && !this.cells[i + 1, j].IsUsed())
                         {
                             sum = this.cells[i, j].value + this.cells[i + 1, j].value;
-                            targetIndex = this.GetTargetIndex(sum);
-                            while (targetIndex >= 0 && targetIndex + 1 < targets.Length && this.targets[targetIndex].IsUsed() && this.targets[targetIndex + 1].value == sum)
-                            {
-                                targetIndex++;
-                            }
+                            targetIndex = this.GetFreeTargetIndex(sum);
                             if (targetIndex >= 0 && targetIndex < targets.Length && !this.targets[targetIndex].IsUsed())
                             {
                                 if (uniqueTarget == -1)
@@ -1650,6 +1635,18 @@ namespace Nortaren
             }
 
             return -1;
+        }
+
+        // Find the first free copy of a target value, or its first copy when all are used (copies sit side by side)
+        private int GetFreeTargetIndex(int sum)
+        {
+            int targetIndex = this.GetTargetIndex(sum);
+            while (targetIndex >= 0 && targetIndex + 1 < this.targets.Length && this.targets[targetIndex].IsUsed() && this.targets[targetIndex + 1].value == sum)
+            {
+                targetIndex++;
+            }
+
+            return targetIndex;
         }
 
         // Check if value is part of targets
